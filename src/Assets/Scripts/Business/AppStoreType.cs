@@ -1,0 +1,5 @@
+public enum AppStoreType
+{
+    STORE_GOOGLE,
+    STORE_ANDROID_AMAZON
+}

@@ -1,0 +1,8 @@
+public enum EinsteinDifficultyType
+{
+    EASY,
+    MEDIUM,
+    HARD,
+    EXTREME,
+    INSANE
+}

@@ -1,0 +1,20 @@
+public enum EinsteinVariableType
+{
+    NAME,
+    NATIONALITY,
+    DRINK,
+    EAT,
+    PET,
+    PERSON_VISUAL,
+    CASH,
+    WEATHER,
+    HAT,
+    PROFESSION,
+    SPORT,
+    TRANSPORT,
+    TOOL,
+    HOSPITAL,
+    SOCIAL_APP,
+    PLAY_GAME,
+    MUSIC_INSTRUMENT
+}

@@ -1,0 +1,7 @@
+public enum EinsteinAdsBannerViewState
+{
+    NOT_CREATED,
+    BUILDING_BANNER,
+    BANNER_BUILT_BUT_HIDDEN,
+    BANNER_BUILT_AND_VISIBLE
+}

@@ -1,0 +1,6 @@
+public enum EinsteinHintConnectionFilterType
+{
+    ALL_CONNECTIONS,
+    POSITIVE_CONNECTIONS,
+    NEGATIVE_CONNECTIONS
+}
