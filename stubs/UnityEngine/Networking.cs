@@ -1,0 +1,179 @@
+// Stands in for Unity's web access (UnityEngine.Networking.UnityWebRequest, UnityEngine.WWW) over real HTTP,
+// and for Unity Analytics (UnityEngine.Analytics), which only logs.
+// UNITY_WEB_BASE_URL (read at each request) replaces scheme and host of every address; unset, a request fails at once.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine.Networking;
+
+namespace UnityEngine.Networking
+{
+    public class UploadHandler
+    {
+        public byte[] data { get; protected set; }
+
+        public string contentType { get; set; }
+    }
+
+    public class UploadHandlerRaw : UploadHandler
+    {
+        public UploadHandlerRaw(byte[] data)
+        {
+            this.data = data;
+        }
+    }
+
+    public class DownloadHandler
+    {
+        public byte[] data { get; internal set; }
+
+        public string text => data == null ? "" : Encoding.UTF8.GetString(data);
+    }
+
+    public class DownloadHandlerBuffer : DownloadHandler { }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+
+        public override bool isDone => webRequest.isDone;
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public const string kHttpVerbGET = "GET";
+        public const string kHttpVerbPOST = "POST";
+
+        private static readonly HttpClient client = new HttpClient();
+        private readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        private Task<(long code, byte[] body, string error)> task;
+        private bool finished;
+
+        public string url { get; set; }
+
+        public string method { get; set; }
+
+        public UploadHandler uploadHandler { get; set; }
+
+        public DownloadHandler downloadHandler { get; set; }
+
+        public bool chunkedTransfer { get; set; }
+
+        public string error { get; private set; }
+
+        public long responseCode { get; private set; }
+
+        public UnityWebRequest(string url, string method)
+        {
+            this.url = url;
+            this.method = method;
+        }
+
+        public void SetRequestHeader(string name, string value) => headers[name] = value;
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            string baseUrl = Environment.GetEnvironmentVariable("UNITY_WEB_BASE_URL");
+            if (string.IsNullOrEmpty(baseUrl))
+            {
+                task = Task.FromResult((0L, (byte[])null, "Cannot resolve destination host"));
+            }
+            else
+            {
+                string target = baseUrl.TrimEnd('/') + new Uri(url).PathAndQuery;
+                HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(method), target);
+                if (uploadHandler?.data != null)
+                {
+                    message.Content = new ByteArrayContent(uploadHandler.data);
+                    message.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(uploadHandler.contentType ?? "application/octet-stream");
+                }
+                foreach (KeyValuePair<string, string> h in headers)
+                {
+                    if (h.Key.Equals("Content-Type", StringComparison.OrdinalIgnoreCase) && message.Content != null) message.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(h.Value);
+                    else message.Headers.TryAddWithoutValidation(h.Key, h.Value);
+                }
+                task = Task.Run(() => Send(message));
+            }
+            return new UnityWebRequestAsyncOperation { webRequest = this };
+        }
+
+        private static async Task<(long, byte[], string)> Send(HttpRequestMessage message)
+        {
+            try
+            {
+                using (HttpResponseMessage response = await client.SendAsync(message))
+                {
+                    byte[] body = await response.Content.ReadAsByteArrayAsync();
+                    int code = (int)response.StatusCode;
+                    return (code, body, code >= 200 && code < 300 ? null : "HTTP/1.1 " + code + " " + response.ReasonPhrase);
+                }
+            }
+            catch (Exception)
+            {
+                return (0L, null, "Cannot connect to destination host");
+            }
+        }
+
+        /// <summary>True once the request's task has finished; its result is taken over here, on the engine's thread.</summary>
+        public bool isDone
+        {
+            get
+            {
+                if (finished) return true;
+                if (task == null || !task.IsCompleted) return false;
+                finished = true;
+                (responseCode, byte[] body, error) = task.Result;
+                if (downloadHandler != null) downloadHandler.data = body;
+                return true;
+            }
+        }
+
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine
+{
+    public class WWW : YieldInstruction, IDisposable
+    {
+        private readonly UnityWebRequest request;
+
+        public WWW(string url)
+        {
+            request = new UnityWebRequest(url, UnityWebRequest.kHttpVerbGET) { downloadHandler = new DownloadHandlerBuffer() };
+            request.SendWebRequest();
+        }
+
+        public bool isDone => request.isDone;
+
+        internal override bool KeepWaiting => !isDone;
+
+        public string error => isDone ? request.error : null;
+
+        public string text => isDone ? request.downloadHandler.text : "";
+
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine.Analytics
+{
+    public enum AnalyticsResult
+    {
+        Ok
+    }
+
+    public static class Analytics
+    {
+        public static AnalyticsResult CustomEvent(string customEventName)
+        {
+            EngineLoop.Log("Analytics: " + customEventName);
+            return AnalyticsResult.Ok;
+        }
+
+        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) => CustomEvent(customEventName);
+    }
+}
