@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -20,25 +21,34 @@ public class AdsAndPurchaseTests : GameTest
 
     private void EnterMatch(int board) => Run("click ButtonEasy", "click BoardElem_" + board, "wait 3");
 
-    /// <summary>Long-presses the answer into every square, then waits for the medal to reach board selection.</summary>
+    /// <summary>Long-presses the answer into every square (columns in the order the opened first line gives),
+    /// then waits for the medal to reach board selection.</summary>
     private void WinMatch()
     {
         var match = Game.currentMatch;
-        for (int line = 0; line < match.numLinesVars; line++)
+        int Key(int line, int answerCol) => match.ShiftElementFromSpriteToMatch(line, match.correctElement[line, answerCol]);
+        for (int answerCol = 0; answerCol < match.numColsElements; answerCol++)
         {
-            for (int col = 0; col < match.numColsElements; col++)
+            int col = answerCol;
+            for (int c = 0; c < match.numColsElements; c++)
             {
-                int key = match.ShiftElementFromSpriteToMatch(line, match.correctElement[line, col]);
-                Run($"click WorldSquare_Line{line}_Col{col}/SquareBackground", $"hold Keypad_{key} 0.7");
+                if (match.GetSingleSelectedElement(0, c) == Key(0, answerCol)) col = c;
+            }
+            for (int line = 0; line < match.numLinesVars; line++)
+            {
+                Run($"click WorldSquare_Line{line}_Col{col}", $"hold Keypad_{Key(line, answerCol)} 0.7");
             }
         }
-        Assert.Contains("EinsteinUISelectBoard", Run("wait 6", "show"));
+        Assert.True(Shows(Run("wait 6", "show"), "EinsteinUISelectBoard"));
     }
+
+    /// <summary>Whether the screen text holds an active object of that name.</summary>
+    private static bool Shows(string screen, string name) => Regex.IsMatch(screen, @"(?m)^\s*" + Regex.Escape(name) + @"\b");
 
     private void OpenPurchasePanel()
     {
         for (int i = 0; i < 7; i++) Run("click ButtonLogo");
-        Assert.Contains("PanelManagePurchases", Run("show"));
+        Assert.True(Shows(Run("show"), "PanelManagePurchases"));
     }
 
     /// <summary>The watch time is kept on the device clock: moves it back as if that much time had passed.</summary>
@@ -78,15 +88,15 @@ public class AdsAndPurchaseTests : GameTest
         Run("click ButtonBannerHide", "wait 2");
         Assert.Equal(1, Count("AdMob: banner destroyed"));
         Assert.Equal(BottomBarHeight, BottomBarY(), 1);
-        Assert.DoesNotContain("ButtonBannerHide", Run("show Canvas"));
+        Assert.False(Shows(Run("show Canvas"), "ButtonBannerHide"));
 
         // Back after 42 s, but the hide button only 150 s after the click
         Run("wait 41");
         Assert.Equal(2, Count("AdMob: banner shown"));
         Assert.Equal(shownY - 30f, BottomBarY(), 1);
-        Assert.DoesNotContain("ButtonBannerHide", Run("show Canvas"));
+        Assert.False(Shows(Run("show Canvas"), "ButtonBannerHide"));
         Run("wait 110");
-        Assert.Contains("ButtonBannerHide", Run("show Canvas"));
+        Assert.True(Shows(Run("show Canvas"), "ButtonBannerHide"));
     }
 
     [Fact]
@@ -129,16 +139,16 @@ public class AdsAndPurchaseTests : GameTest
     public void WatchedVideoGives30BannerFreeMinutes()
     {
         EnterMatch(1);
-        Assert.Contains("ButtonWatchVideo (button)", Run("show Canvas"));
+        Assert.True(Shows(Run("show Canvas"), "ButtonWatchVideo"));
         string panel = Run("click ButtonWatchVideo", "show PanelWatchVideo");
-        Assert.Contains("ButtonWatchVideoNow", panel);
-        Assert.DoesNotContain("TextErrorVideoNotAvailable", panel);
+        Assert.True(Shows(panel, "ButtonWatchVideoNow"));
+        Assert.False(Shows(panel, "TextErrorVideoNotAvailable"));
 
         Run("click ButtonWatchVideoNow", "wait 2");
         Assert.True(Logged("AdMob: rewarded video rewarded"));
         Assert.Equal(1, Count("AdMob: banner destroyed"));
         Assert.Equal(BottomBarHeight, BottomBarY(), 1);
-        Assert.DoesNotContain("ButtonWatchVideo (button)", Run("show Canvas"));
+        Assert.False(Shows(Run("show Canvas"), "ButtonWatchVideo"));
 
         Run("wait 60");
         SetWatchedVideoMinutesAgo(29.5);
@@ -161,8 +171,8 @@ public class AdsAndPurchaseTests : GameTest
         Run("wait 2");
 
         string panel = Run("click ButtonWatchVideo", "show PanelWatchVideo");
-        Assert.Contains("TextErrorVideoNotAvailable", panel);
-        Assert.DoesNotContain("ButtonWatchVideoNow", panel);
+        Assert.True(Shows(panel, "TextErrorVideoNotAvailable"));
+        Assert.False(Shows(panel, "ButtonWatchVideoNow"));
 
         // The hidden watch button cannot be clicked by the player: its handler is called as a video gone meanwhile would
         Run("click ButtonCloseWatchVideo");
@@ -202,7 +212,7 @@ public class AdsAndPurchaseTests : GameTest
         EnterMatch(1);
         Assert.Equal(0, Count("AdMob: interstitial loaded", mark));
         Assert.Equal(0, Count("AdMob: banner shown", mark));
-        Assert.DoesNotContain("ButtonWatchVideo (button)", Run("show Canvas"));
+        Assert.False(Shows(Run("show Canvas"), "ButtonWatchVideo"));
     }
 
     [Fact]

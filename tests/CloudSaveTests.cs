@@ -44,12 +44,15 @@ public class CloudSaveTests : GameTest
 
     private bool Shown(string name) => !Run("show " + name).StartsWith("no active object");
 
-    /// <summary>Runs the game until done holds (the server answers on its own thread).</summary>
+    /// <summary>
+    /// Runs frames until done holds. The server answers on its own thread in real time, so the game's clock is kept
+    /// near it (a frame per 10 ms): else the cloud's 5.32 s retries would overtake answers on the way.
+    /// </summary>
     private void WaitFor(Func<bool> done, string what)
     {
-        for (int i = 0; i < 200 && !done(); i++)
+        for (int i = 0; i < 2000 && !done(); i++)
         {
-            Run("wait 0.1");
+            UnityEngine.EngineLoop.RunFrame();
             Thread.Sleep(10);
         }
         Assert.True(done(), "timed out waiting for " + what);
@@ -167,7 +170,7 @@ public class CloudSaveTests : GameTest
         for (int l = 0; l < match.numLinesVars; l++)
             for (int c = 0; c < match.numColsElements; c++)
                 for (int e = 0; e < match.numColsElements; e++)
-                    match.SetElementIsPossible(l, c, e, e == match.correctElement[l, c]);
+                    match.SetElementIsPossible(l, c, e, e == match.ShiftElementFromSpriteToMatch(l, match.correctElement[l, c]));
         Run("wait 1");
 
         Assert.True(match.finished);
@@ -182,11 +185,12 @@ public class CloudSaveTests : GameTest
         GuestToken();
         Game.databaseManager.AddOrUpdateBoardBestTimeAndExtraTrophies(EinsteinDifficultyType.EASY, 3, 120, 2);
         Game.databaseManager.AddOrUpdateBoardBestTimeAndExtraTrophies(EinsteinDifficultyType.EASY, 4, 90, 0);
+        Game.databaseManager.AddOrUpdateBoardBestTimeAndExtraTrophies(EinsteinDifficultyType.EASY, 5, 70, 1);
         LogIn(Email);
         string account = Game.prefsManager.GetCloudAccountToken();
         WaitFor(() => ProgressFile(account).Contains("0;3;120;3;"), "the upload of the first device's boards");
 
-        // second device: a worse time and fewer medals on board 3, a better time on board 4
+        // second device: a worse time and fewer medals on board 3, a better time on board 4, no board 5
         string otherDir = DataDir + "-other";
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", otherDir);
         try
@@ -201,7 +205,7 @@ public class CloudSaveTests : GameTest
             Restart(); // a logged in start: the loading panel shows until the download is under way
             Assert.True(Shown("PanelCloudLoadingProgress"));
             WaitFor(() => !Shown("PanelCloudLoadingProgress"), "the download");
-            WaitFor(() => FinishedBoards(EinsteinDifficultyType.EASY) == "3:120:2 4:60:1", "the merge");
+            WaitFor(() => FinishedBoards(EinsteinDifficultyType.EASY) == "3:120:2 4:60:1 5:70:1", "the merge");
         }
         finally
         {

@@ -13,13 +13,13 @@ public class SavesAndBoardsTests : GameTest
     [Fact]
     public void LanguageChosenInMenuIsKeptForNextStart()
     {
-        Assert.Contains("TextSelectedLanguage \"English\"", Run("show Canvas"));
+        Assert.Contains("\"English\"", Run("show TextSelectedLanguage"));
         Run("click ButtonLanguageRight");
 
         Restart();
 
         Assert.Equal(EinsteinLanguageType.PT, Game.SelectedLanguage);
-        Assert.Contains("TextSelectedLanguage \"Portuguese\"", Run("show Canvas"));
+        Assert.Contains("\"Portuguese\"", Run("show TextSelectedLanguage"));
     }
 
     public class OnPortugueseDevice : GameTest
@@ -30,7 +30,7 @@ public class SavesAndBoardsTests : GameTest
         public void FirstStartTakesTheDeviceLanguage()
         {
             Assert.Equal(EinsteinLanguageType.PT, Game.SelectedLanguage);
-            Assert.Contains("TextSelectedLanguage \"Portuguese\"", Run("show Canvas"));
+            Assert.Contains("\"Portuguese\"", Run("show TextSelectedLanguage"));
         }
     }
 
@@ -75,20 +75,17 @@ public class SavesAndBoardsTests : GameTest
     }
 
     [Fact]
-    public void RewardedVideoKeepsTheBannerAwayForThirtyMinutes()
+    public void BannerFreeTimeOfARewardedVideoSurvivesRestart()
     {
         Run("click ButtonEasy", "click BoardElem_1", "wait 2");
         Assert.True(Game.adsManager.GetCurrentBannerHeightFactor() > 0f);
+        Run("click ButtonWatchVideo", "click ButtonWatchVideoNow", "wait 2");
 
-        Game.prefsManager.SetHasWatchedRewardedVideoNow();
         Restart();
         Run("click ButtonEasy", "click BoardElem_1", "wait 2");
-        Assert.Equal(0f, Game.adsManager.GetCurrentBannerHeightFactor());
 
-        // 31 minutes later
-        PlayerPrefs.SetString("last_rewarded_video_ticks", DateTime.UtcNow.AddMinutes(-31).Ticks.ToString());
-        Run("wait 2");
-        Assert.True(Game.adsManager.GetCurrentBannerHeightFactor() > 0f);
+        Assert.Equal(0, Game.prefsManager.GetMinutesSinceLastWatchedRewardedVideo());
+        Assert.Equal(0f, Game.adsManager.GetCurrentBannerHeightFactor());
     }
 
     // ---- boards and saved matches (issue 6)
@@ -98,8 +95,8 @@ public class SavesAndBoardsTests : GameTest
     {
         string[] board = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "Boards", "MEDIUM.txt"))[11].Split(';');
         string[] hints = board[2].Split(' ');
-        Run("click ButtonMedium");
-        Assert.Contains("TextBoardSize \"4 x 6\"", Run("show BoardElem_12"));
+        Run("click ButtonLanguageRight", "click ButtonMedium");
+        Assert.Contains("\"4 x 6\"", Run("show BoardElem_12/TextBoardSize"));
 
         Run("click BoardElem_12");
         string screen = Run("show");
@@ -108,14 +105,14 @@ public class SavesAndBoardsTests : GameTest
         Assert.DoesNotContain("_Col6", screen);
         Assert.Equal(hints.Length, Game.currentMatch.GetTotalNumberOfHints());
 
-        // the first hint of the board, in the player's language
+        // the first hint of the board, in the language chosen (Portuguese)
         int sign = hints[0].IndexOfAny(new[] { '+', '-' });
         string[] from = hints[0].Substring(0, sign).Split('.');
         string[] to = hints[0].Substring(sign + 1).Split('.');
         string text = Game.hintsManager.BuildHintText(int.Parse(from[1]), int.Parse(to[1]),
             (EinsteinVariableType)int.Parse(from[0]), (EinsteinVariableType)int.Parse(to[0]), hints[0][sign] == '+');
         Assert.Contains("#1<", screen);
-        Assert.Contains("TextHintBody \"" + text + "\"", screen);
+        Assert.Contains("\"" + text + "\"", Run("show TextHintBody"));
     }
 
     [Fact]
@@ -123,17 +120,16 @@ public class SavesAndBoardsTests : GameTest
     {
         WinBoard("ButtonHard", 4);
 
-        Assert.True(Game.currentMatch.finished);
         string board = Run("show BoardElem_4");
         Assert.Contains("ImageOneMedal", board);
-        Assert.Contains("TextBestTime \"" + EinsteinUtil.FormatMinutesSecondsString((int)Game.currentMatch.currentTimeSeconds) + "\"", board);
+        Assert.Contains("\"" + EinsteinUtil.FormatMinutesSecondsString((int)Game.currentMatch.currentTimeSeconds) + "\"", Run("show BoardElem_4/TextBestTime"));
         Assert.DoesNotContain("TextUnsolved", board);
     }
 
     [Fact]
     public void SavedMatchResumesAfterRestart()
     {
-        Run("click ButtonEasy", "click BoardElem_3", "click WorldSquare_Line1_Col2/SquareBackground", "click Keypad_1", "wait 3");
+        Run("click ButtonEasy", "click BoardElem_3", "click WorldSquare_Line1_Col2", "click Keypad_1", "wait 3");
         Assert.False(Game.currentMatch.isPossible[1, 2, 1]);
         Run("click ButtonSettings", "click ButtonExitMatch");
         int savedTime = (int)Game.currentMatch.currentTimeSeconds;
@@ -157,13 +153,11 @@ public class SavesAndBoardsTests : GameTest
         WinBoard("ButtonEasy", 2);
         int firstTime = (int)Game.currentMatch.currentTimeSeconds;
 
-        Run("click BoardElem_2", "wait 20");
-        TypeAnswer();
-        Run("wait 6");
+        WinBoard(null, 2, 20);
         string board = Run("show BoardElem_2");
         Assert.Contains("ImageTwoMedals", board);
         Assert.DoesNotContain("ImageOneMedal", board);
-        Assert.Contains("TextBestTime \"" + EinsteinUtil.FormatMinutesSecondsString(firstTime) + "\"", board);
+        Assert.Contains("\"" + EinsteinUtil.FormatMinutesSecondsString(firstTime) + "\"", Run("show BoardElem_2/TextBestTime"));
 
         WinBoard(null, 2);
         WinBoard(null, 2);
@@ -178,6 +172,7 @@ public class SavesAndBoardsTests : GameTest
     {
         // every EASY board but the first won once, as the debug "finish all boards" does
         for (int board = 2; board <= 20; board++) FinishWithoutPlaying(board);
+        Run("click ButtonEasy", "click ButtonBack");
         Assert.DoesNotContain("ImageStarFirst", Run("show ButtonEasy"));
 
         WinBoard("ButtonEasy", 1);
@@ -205,9 +200,8 @@ public class SavesAndBoardsTests : GameTest
 
         Assert.Equal(4, QueryInt("SELECT db_version FROM dynamic_db_ver"));
         Run("click ButtonEasy");
-        string board = Run("show BoardElem_2");
-        Assert.Contains("ImageOneMedal", board);
-        Assert.Contains("TextBestTime \"" + EinsteinUtil.FormatMinutesSecondsString(80) + "\"", board);
+        Assert.Contains("ImageOneMedal", Run("show BoardElem_2"));
+        Assert.Contains("\"" + EinsteinUtil.FormatMinutesSecondsString(80) + "\"", Run("show BoardElem_2/TextBestTime"));
         Assert.Equal(0, Game.databaseManager.LoadMatchSaveRawData(2, EinsteinDifficultyType.EASY).saveExtraTrophies);
     }
 
@@ -227,13 +221,14 @@ public class SavesAndBoardsTests : GameTest
 
     // ---- helpers
 
-    /// <summary>Opens the board (clicking first the given button when not null) and types its answer; ends on board selection.</summary>
-    private void WinBoard(string button, int boardNum)
+    /// <summary>Opens the board (clicking first the given button when not null), waits, types its answer; ends on board selection.</summary>
+    private void WinBoard(string button, int boardNum, int thinkSeconds = 1)
     {
         if (button != null) Run("click " + button);
-        Run("click BoardElem_" + boardNum, "wait 1");
+        Run("click BoardElem_" + boardNum, "wait " + thinkSeconds);
         TypeAnswer();
         Run("wait 6");
+        Assert.True(Game.currentMatch.finished);
         Assert.NotNull(GameObject.Find("EinsteinUISelectBoard"));
     }
 
@@ -247,7 +242,7 @@ public class SavesAndBoardsTests : GameTest
             for (int line = 0; line < match.numLinesVars; line++)
             {
                 int elem = match.ShiftElementFromSpriteToMatch(line, match.correctElement[line, answerCol]);
-                Run("click WorldSquare_Line" + line + "_Col" + col + "/SquareBackground", "hold Keypad_" + elem + " 0.7");
+                Run("click WorldSquare_Line" + line + "_Col" + col, "hold Keypad_" + elem + " 0.7");
             }
         }
     }

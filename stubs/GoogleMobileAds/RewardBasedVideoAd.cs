@@ -3,6 +3,8 @@
 using System;
 using UnityEngine;
 
+#pragma warning disable CS0067 // failure events: subscribed by the game, never raised here
+
 namespace GoogleMobileAds.Api
 {
     public class RewardBasedVideoAd

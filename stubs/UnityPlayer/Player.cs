@@ -221,7 +221,7 @@ public static class Player
 
     private static string Describe(GameObject go)
     {
-        var sb = new StringBuilder(); sb.Append(" #" + go.GetHashCode() + " gm=" + (go.GetComponent<EinsteinGameManager>() != null));
+        var sb = new StringBuilder();
         if (go.GetComponent<Button>() != null) { sb.Append(" (button)"); }
         if (go.GetComponent<EventTrigger>() != null) { sb.Append(" (trigger)"); }
         var text = go.GetComponent<Text>();
@@ -229,19 +229,19 @@ public static class Player
         var input = go.GetComponent<InputField>();
         if (input != null) { sb.Append(" input=\"").Append(input.text).Append('"'); }
         var image = go.GetComponent<Image>();
-        if (image != null)
+        if (image != null && !image.enabled) { sb.Append(" enabled=false"); }
+        else if (image != null)
         {
             SpriteName(sb, go, image.sprite);
             Colour(sb, image.color);
-            if (!image.enabled) { sb.Append(" enabled=false"); }
             if (image.fillAmount < 1f) { sb.Append(" fill=").Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)); }
         }
         var renderer = go.GetComponent<SpriteRenderer>();
-        if (renderer != null)
+        if (renderer != null && !renderer.enabled) { sb.Append(" enabled=false"); }
+        else if (renderer != null)
         {
             SpriteName(sb, go, renderer.sprite);
             Colour(sb, renderer.color);
-            if (!renderer.enabled) { sb.Append(" enabled=false"); }
         }
         return sb.ToString();
     }

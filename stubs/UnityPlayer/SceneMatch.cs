@@ -34,9 +34,9 @@ public static class SceneMatch
         ui.linkMatchGridSpriteBottomRight = Blank("GridCornerBottomRight");
 
         // Prefabs
-        var square = WorldObj("WorldSquare");
+        var square = WorldObj("WorldSquare", null, Blank("SquareBackground"));
         var squareScript = square.AddComponent<EinsteinWorldSquare>();
-        squareScript.linkSquareBackground = WorldObj("SquareBackground", square, Blank("SquareBackground")).GetComponent<SpriteRenderer>();
+        squareScript.linkSquareBackground = square.GetComponent<SpriteRenderer>();
         squareScript.linkSmallElements = new SpriteRenderer[9];
         for (int i = 0; i < 9; i++)
         {
