@@ -132,6 +132,21 @@ public class MatchBoardTests : GameTest
     }
 
     [Fact]
+    public void TapOnASquareUnderTheTopBarGoesToTheBarNotTheSquare()
+    {
+        Run("zoom 100", "wait 1");
+        var square = Square(0, 1);
+        Assert.True(Cam.WorldToScreenPoint(square.position).y > Screen.height - 180f);
+
+        Run("click WorldSquare_Line0_Col1", "wait 1");
+        Assert.NotEqual(square.position.y, GameObject.Find("GridSelector").transform.position.y, 3);
+
+        // dragged into view, it takes the tap
+        Run("drag 540 1200 540 900", "click WorldSquare_Line0_Col1", "wait 1");
+        Assert.Equal(square.position.y, GameObject.Find("GridSelector").transform.position.y, 3);
+    }
+
+    [Fact]
     public void NoTapReachesTheBoardWhileAPanelIsOpen()
     {
         var keypadBefore = KeypadIcon(0);

@@ -65,32 +65,38 @@ public static class Player
                 if (w.Length == 1) { return Tree(EngineLoop.RootObjects.Where(go => go.activeSelf)); }
                 return WithObject(w[1], go => Tree(new[] { go }));
             case "click":
-                return Args(w, 2) ?? WithObject(w[1], Click);
+                Need(w, 2);
+                return WithObject(w[1], Click);
             case "hold":
-                return Args(w, 3) ?? WithObject(w[1], go => Hold(go, Number(w[2])));
+                Need(w, 3);
+                float seconds = Number(w[2]);
+                return WithObject(w[1], go => Hold(go, seconds));
             case "type":
-                return Args(w, 2) ?? WithObject(w[1], go => Type(go, line.Substring(line.IndexOf(w[1], 4) + w[1].Length).Trim()));
+                Need(w, 2);
+                return WithObject(w[1], go => Type(go, line.Substring(line.IndexOf(w[1], 4) + w[1].Length).Trim()));
             case "key":
-                if (w.Length < 2 || !Enum.TryParse(w[1], true, out KeyCode key)) { return "unknown key\n" + Help; }
+                Need(w, 2);
+                if (!Enum.TryParse(w[1], true, out KeyCode key)) { throw new UsageException("unknown key: " + w[1]); }
                 Input.SimulateKeyDown(key);
                 return "";
             case "drag":
-                return Args(w, 5) ?? Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f));
+                Need(w, 5);
+                return Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f));
             case "zoom":
-                if (Args(w, 2) != null) { return Args(w, 2); }
+                Need(w, 2);
                 Input.SimulateScroll(Number(w[1]));
                 return "";
             case "wait":
-                if (Args(w, 2) != null) { return Args(w, 2); }
+                Need(w, 2);
                 EngineLoop.RunSeconds(Number(w[1]));
                 return "";
         }
-        return "unknown command: " + w[0] + "\n" + Help;
+        throw new UsageException("unknown command: " + w[0]);
     }
 
-    private static string Args(string[] w, int count)
+    private static void Need(string[] w, int count)
     {
-        return w.Length >= count ? null : "missing arguments for " + w[0] + "\n" + Help;
+        if (w.Length < count) { throw new UsageException("missing arguments for " + w[0]); }
     }
 
     private static float Number(string s)
