@@ -21,24 +21,10 @@ public class AdsAndPurchaseTests : GameTest
 
     private void EnterMatch(int board) => Run("click ButtonEasy", "click BoardElem_" + board, "wait 3");
 
-    /// <summary>Long-presses the answer into every square (columns in the order the opened first line gives),
-    /// then waits for the medal to reach board selection.</summary>
+    /// <summary>Types the answer, then waits for the medal to reach board selection.</summary>
     private void WinMatch()
     {
-        var match = Game.currentMatch;
-        int Key(int line, int answerCol) => match.ShiftElementFromSpriteToMatch(line, match.correctElement[line, answerCol]);
-        for (int answerCol = 0; answerCol < match.numColsElements; answerCol++)
-        {
-            int col = answerCol;
-            for (int c = 0; c < match.numColsElements; c++)
-            {
-                if (match.GetSingleSelectedElement(0, c) == Key(0, answerCol)) col = c;
-            }
-            for (int line = 0; line < match.numLinesVars; line++)
-            {
-                Run($"click WorldSquare_Line{line}_Col{col}", $"hold Keypad_{Key(line, answerCol)} 0.7");
-            }
-        }
+        TypeTheAnswer();
         Assert.True(Shows(Run("wait 6", "show"), "EinsteinUISelectBoard"));
     }
 

@@ -46,6 +46,25 @@ public abstract class GameTest : IDisposable
         Player.Start();
     }
 
+    /// <summary>Long-presses the answer into every square, its columns in the order the opened first line gives.</summary>
+    protected void TypeTheAnswer()
+    {
+        var match = Game.currentMatch;
+        int Key(int line, int answerCol) => match.ShiftElementFromSpriteToMatch(line, match.correctElement[line, answerCol]);
+        for (int answerCol = 0; answerCol < match.numColsElements; answerCol++)
+        {
+            int col = answerCol;
+            for (int c = 0; c < match.numColsElements; c++)
+            {
+                if (match.GetSingleSelectedElement(0, c) == Key(0, answerCol)) { col = c; }
+            }
+            for (int line = 0; line < match.numLinesVars; line++)
+            {
+                Run("click WorldSquare_Line" + line + "_Col" + col, "hold Keypad_" + Key(line, answerCol) + " 0.7");
+            }
+        }
+    }
+
     protected bool Logged(string fragment) => Log.Exists(line => line.Contains(fragment));
 
     public virtual void Dispose()

@@ -161,23 +161,4 @@ public class MenuTests : GameTest
         Assert.DoesNotContain("ImageBigMedal", Run("show Canvas"));
         Assert.Equal(1f, GameObject.Find("BoardElem_2").transform.Find("ImageOneMedal").GetComponent<Image>().color.a);
     }
-
-    /// <summary>Long-presses the answer into every square, its columns in the order the opened first line gives.</summary>
-    private void TypeTheAnswer()
-    {
-        var match = Game.currentMatch;
-        int Key(int line, int answerCol) => match.ShiftElementFromSpriteToMatch(line, match.correctElement[line, answerCol]);
-        for (int answerCol = 0; answerCol < match.numColsElements; answerCol++)
-        {
-            int col = answerCol;
-            for (int c = 0; c < match.numColsElements; c++)
-            {
-                if (match.GetSingleSelectedElement(0, c) == Key(0, answerCol)) { col = c; }
-            }
-            for (int line = 0; line < match.numLinesVars; line++)
-            {
-                Run("click WorldSquare_Line" + line + "_Col" + col, "hold Keypad_" + Key(line, answerCol) + " 0.7");
-            }
-        }
-    }
 }

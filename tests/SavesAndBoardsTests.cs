@@ -219,6 +219,41 @@ public class SavesAndBoardsTests : GameTest
         Assert.DoesNotContain("ImageOneMedal", Run("show BoardElem_2"));
     }
 
+    [Fact]
+    public void CorruptDatabaseIsDeletedAndRecreated()
+    {
+        File.WriteAllText(DatabasePath, "not a database");
+
+        Restart();
+
+        Assert.True(Logged("WILL_DELETE_CORRUPT_DB"));
+        Assert.Equal(4, QueryInt("SELECT db_version FROM dynamic_db_ver"));
+        Run("click ButtonEasy", "click BoardElem_1", "wait 2", "click ButtonSettings", "click ButtonExitMatch");
+        Assert.Contains("UNSOLVED", Run("show BoardElem_1"));
+    }
+
+    [Fact]
+    public void OldAndroidDatabaseIsCopiedOnce()
+    {
+        string oldAndroidDatabase = Path.Combine(DataDir, "files", "nonodynamics");
+        Directory.CreateDirectory(Path.GetDirectoryName(oldAndroidDatabase));
+        WriteOldDatabase(3, oldAndroidDatabase);
+
+        Restart();
+
+        Assert.True(Logged("COPYING_OLD_ANDROID_DB"));
+        Run("click ButtonEasy");
+        Assert.Contains("ImageOneMedal", Run("show BoardElem_2"));
+
+        FinishWithoutPlaying(3);
+        Log.Clear();
+        Restart();
+
+        Assert.False(Logged("COPYING_OLD_ANDROID_DB"));
+        Run("click ButtonEasy");
+        Assert.Contains("ImageOneMedal", Run("show BoardElem_3"));
+    }
+
     // ---- helpers
 
     /// <summary>Opens the board (clicking first the given button when not null), waits, types its answer; ends on board selection.</summary>
@@ -226,25 +261,10 @@ public class SavesAndBoardsTests : GameTest
     {
         if (button != null) Run("click " + button);
         Run("click BoardElem_" + boardNum, "wait " + thinkSeconds);
-        TypeAnswer();
+        TypeTheAnswer();
         Run("wait 6");
         Assert.True(Game.currentMatch.finished);
         Assert.NotNull(GameObject.Find("EinsteinUISelectBoard"));
-    }
-
-    /// <summary>Long-presses each square's element of the answer, columns in the order of the first line's elements.</summary>
-    private void TypeAnswer()
-    {
-        EinsteinCurrentMatch match = Game.currentMatch;
-        for (int answerCol = 0; answerCol < match.numColsElements; answerCol++)
-        {
-            int col = match.ShiftElementFromSpriteToMatch(0, match.correctElement[0, answerCol]);
-            for (int line = 0; line < match.numLinesVars; line++)
-            {
-                int elem = match.ShiftElementFromSpriteToMatch(line, match.correctElement[line, answerCol]);
-                Run("click WorldSquare_Line" + line + "_Col" + col, "hold Keypad_" + elem + " 0.7");
-            }
-        }
     }
 
     private void FinishWithoutPlaying(int boardNum)
@@ -257,19 +277,19 @@ public class SavesAndBoardsTests : GameTest
 
     private string DatabasePath => Path.Combine(DataDir, "matchsave.db");
 
-    private IDbConnection Open()
+    private IDbConnection Open(string path = null)
     {
         var type = Type.GetType("Mono.Data.Sqlite.SqliteConnection, Mono.Data.Sqlite");
-        var conn = (IDbConnection)Activator.CreateInstance(type, "URI=file:" + DatabasePath);
+        var conn = (IDbConnection)Activator.CreateInstance(type, "URI=file:" + (path ?? DatabasePath));
         conn.Open();
         return conn;
     }
 
     /// <summary>A database of an older app version, with EASY board 2 won in 80 s (version 3 had no extra_trophies).</summary>
-    private void WriteOldDatabase(int version)
+    private void WriteOldDatabase(int version, string path = null)
     {
-        File.Delete(DatabasePath);
-        using var conn = Open();
+        File.Delete(path ?? DatabasePath);
+        using var conn = Open(path);
         using var cmd = conn.CreateCommand();
         cmd.CommandText = "CREATE TABLE dynamic_db_ver (_id INTEGER PRIMARY KEY, db_version INTEGER);"
             + "INSERT INTO dynamic_db_ver (db_version) VALUES (" + version + ");"
