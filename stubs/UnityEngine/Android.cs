@@ -7,10 +7,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public struct jvalue
-    {
-        public IntPtr l;
-    }
+    public struct jvalue { }
 
     public class AndroidJavaObject : IDisposable
     {

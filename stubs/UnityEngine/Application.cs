@@ -88,9 +88,6 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
 
-        /// <summary>The stand-in camera always projects orthographically.</summary>
-        public bool orthographic { get; set; } = true;
-
         public static Camera main
         {
             get
@@ -126,7 +123,6 @@ namespace UnityEngine
         private class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -160,7 +156,6 @@ namespace UnityEngine
         private static void DeleteFromAll(string key)
         {
             Data.ints.Remove(key);
-            Data.floats.Remove(key);
             Data.strings.Remove(key);
         }
 
@@ -168,21 +163,11 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) => Set(Data.ints, key, value);
 
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-
-        public static void SetFloat(string key, float value) => Set(Data.floats, key, value);
-
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static void SetString(string key, string value) => Set(Data.strings, key, value);
 
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            DeleteFromAll(key);
-            Save();
-        }
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
 
         public static void DeleteAll()
         {

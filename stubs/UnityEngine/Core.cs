@@ -29,19 +29,11 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => o != null;
-
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && destroyed);
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name + " (" + GetType().Name + ")";
-
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original, null, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Instantiate(original, null, position);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Instantiate(original, parent, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Instantiate(original, position);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 
@@ -120,10 +112,6 @@ namespace UnityEngine
             transformValue = Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform();
             Attach(transformValue);
             EngineLoop.Register(this);
-            foreach (Type t in components)
-            {
-                if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
-            }
         }
 
         public Transform transform => transformValue;
@@ -147,16 +135,6 @@ namespace UnityEngine
                 if (c is T t) return t;
             }
             return default(T);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            foreach (Component c in components)
-            {
-                if (c is T t) found.Add(t);
-            }
-            return found.ToArray();
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -202,7 +180,6 @@ namespace UnityEngine
         [NonSerialized] internal Transform parentT;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         internal Vector3 localPositionValue;
-        internal Vector3 localScaleValue = Vector3.one;
 
         public Vector3 localPosition
         {
@@ -214,48 +191,28 @@ namespace UnityEngine
 
         internal virtual void SetLocalPosition(Vector3 value) => localPositionValue = value;
 
-        public Vector3 localScale
-        {
-            get { return localScaleValue; }
-            set { localScaleValue = value; }
-        }
-
-        public Vector3 lossyScale => parentT == null ? localScaleValue : Vector3.Scale(parentT.lossyScale, localScaleValue);
+        public Vector3 localScale { get; set; } = Vector3.one;
 
         public Vector3 position
         {
             get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
-            set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
+            set { localPosition = parentT == null ? value : value - parentT.position; }
         }
 
-        public Vector3 TransformPoint(Vector3 point) => position + Vector3.Scale(lossyScale, point);
+        public Vector3 TransformPoint(Vector3 point) => position + point;
 
-        public Vector3 InverseTransformPoint(Vector3 point)
-        {
-            Vector3 s = lossyScale;
-            Vector3 d = point - position;
-            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
-        }
-
-        public Transform parent
-        {
-            get { return parentT; }
-            set { SetParent(value); }
-        }
+        public Transform parent => parentT;
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 worldPos = position;
-            Vector3 worldScale = lossyScale;
             parentT?.children.Remove(this);
             parentT = parent;
             parent?.children.Add(this);
             if (!worldPositionStays) return;
             position = worldPos;
-            Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
-            localScaleValue = new Vector3(ps.x == 0 ? 0 : worldScale.x / ps.x, ps.y == 0 ? 0 : worldScale.y / ps.y, ps.z == 0 ? 0 : worldScale.z / ps.z);
         }
 
         public int childCount => children.Count;
@@ -359,34 +316,25 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
-        }
+        public HeaderAttribute(string header) { }
     }
 
     /// <summary>Instantiate: deep copy of a GameObject tree; serialized fields copied, references into the tree remapped to the copies.</summary>
     internal static class Cloner
     {
-        internal static T Instantiate<T>(T original, Transform parent, Vector3? position) where T : Object
+        internal static T Instantiate<T>(T original, Vector3 position) where T : Object
         {
-            GameObject sourceRoot = original as GameObject ?? (original as Component)?.gameObject;
-            if (sourceRoot == null) return (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
+            GameObject sourceRoot = original as GameObject;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            GameObject copy = CopyTree(sourceRoot, parent, map);
+            GameObject copy = CopyTree(sourceRoot, null, map);
             foreach (KeyValuePair<object, object> pair in map)
             {
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
             }
             copy.nameValue = sourceRoot.nameValue + "(Clone)";
-            if (position.HasValue) copy.transform.position = position.Value;
+            copy.transform.position = position;
             EngineLoop.AwakeTree(copy);
             return (T)map[original];
         }
@@ -419,7 +367,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-                    if (!IsEngineType(t) && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !IsSerializable(f.FieldType))) continue;
+                    if (!IsEngineType(t) && (f.IsInitOnly || !f.IsPublic || !IsSerializable(f.FieldType))) continue;
                     f.SetValue(target, CloneValue(f.GetValue(source), map));
                 }
             }

@@ -137,15 +137,6 @@ namespace UnityEngine
             while (clock < end) RunFrame();
         }
 
-        /// <summary>The application goes to the background (true) or comes back (false): OnApplicationPause on every active script.</summary>
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (MonoBehaviour mb in LiveBehaviours())
-            {
-                if (mb.isActiveAndEnabled) SendMessage(mb, "OnApplicationPause", paused);
-            }
-        }
-
         public static void Reset()
         {
             foreach (GameObject go in allObjects.ToList()) MarkDestroyed(go);
@@ -162,7 +153,6 @@ namespace UnityEngine
             clock = 0;
             frameCount = 0;
             Application.targetFrameRate = -1;
-            EventSystems.EventSystem.current = null;
             PlayerPrefs.Forget();
         }
 
@@ -226,13 +216,13 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message method (private ones too) as Unity does; an exception is logged.</summary>
-        internal static void SendMessage(MonoBehaviour mb, string name, params object[] args)
+        internal static void SendMessage(MonoBehaviour mb, string name)
         {
             MethodInfo m = FindMethod(mb.GetType(), name);
             if (m == null) return;
             try
             {
-                object result = m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : args, null);
+                object result = m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, null, null);
                 if (result is IEnumerator routine) StartCoroutine(mb, routine);
             }
             catch (Exception e)
@@ -336,15 +326,8 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public virtual bool isDone => true;
-
-        internal override bool KeepWaiting => !isDone;
-    }
-
     /// <summary>A running coroutine: a stack of iterators (a yielded IEnumerator runs nested) and what it waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -358,8 +341,6 @@ namespace UnityEngine
             this.owner = owner;
             stack.Push(routine);
         }
-
-        internal override bool KeepWaiting => !done;
 
         internal bool Ready()
         {
@@ -407,14 +388,11 @@ namespace UnityEngine
     {
         public static float deltaTime => 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30);
 
-        public static float time => (float)EngineLoop.clock;
-
         public static float realtimeSinceStartup => (float)EngineLoop.clock;
     }
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -434,8 +412,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => frameKeys.Contains(key);
 
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
-
-        public static bool GetMouseButton(int button) => button == 0 && pressed;
 
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
 

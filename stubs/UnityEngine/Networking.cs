@@ -14,8 +14,6 @@ namespace UnityEngine.Networking
     public class UploadHandler
     {
         public byte[] data { get; protected set; }
-
-        public string contentType { get; set; }
     }
 
     public class UploadHandlerRaw : UploadHandler
@@ -35,16 +33,15 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerBuffer : DownloadHandler { }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
+    public class UnityWebRequestAsyncOperation : YieldInstruction
     {
         public UnityWebRequest webRequest { get; internal set; }
 
-        public override bool isDone => webRequest.isDone;
+        internal override bool KeepWaiting => !webRequest.isDone;
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
-        public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
 
         private static readonly HttpClient client = new HttpClient();
@@ -63,8 +60,6 @@ namespace UnityEngine.Networking
         public bool chunkedTransfer { get; set; }
 
         public string error { get; private set; }
-
-        public long responseCode { get; private set; }
 
         public UnityWebRequest(string url, string method)
         {
@@ -88,7 +83,7 @@ namespace UnityEngine.Networking
                 if (uploadHandler?.data != null)
                 {
                     message.Content = new ByteArrayContent(uploadHandler.data);
-                    message.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(uploadHandler.contentType ?? "application/octet-stream");
+                    message.Content.Headers.ContentType = MediaTypeHeaderValue.Parse("application/octet-stream");
                 }
                 foreach (KeyValuePair<string, string> h in headers)
                 {
@@ -125,55 +120,43 @@ namespace UnityEngine.Networking
                 if (finished) return true;
                 if (task == null || !task.IsCompleted) return false;
                 finished = true;
-                (responseCode, byte[] body, error) = task.Result;
+                (_, byte[] body, error) = task.Result;
                 if (downloadHandler != null) downloadHandler.data = body;
                 return true;
             }
         }
-
-        public void Dispose() { }
     }
 }
 
 namespace UnityEngine
 {
-    public class WWW : YieldInstruction, IDisposable
+    public class WWW : YieldInstruction
     {
         private readonly UnityWebRequest request;
 
         public WWW(string url)
         {
-            request = new UnityWebRequest(url, UnityWebRequest.kHttpVerbGET) { downloadHandler = new DownloadHandlerBuffer() };
+            request = new UnityWebRequest(url, "GET") { downloadHandler = new DownloadHandlerBuffer() };
             request.SendWebRequest();
         }
 
-        public bool isDone => request.isDone;
+        internal override bool KeepWaiting => !request.isDone;
 
-        internal override bool KeepWaiting => !isDone;
+        public string error => request.isDone ? request.error : null;
 
-        public string error => isDone ? request.error : null;
-
-        public string text => isDone ? request.downloadHandler.text : "";
-
-        public void Dispose() { }
+        public string text => request.isDone ? request.downloadHandler.text : "";
     }
 }
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult
-    {
-        Ok
-    }
-
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName)
+        public static void CustomEvent(string customEventName)
         {
             EngineLoop.Log("Analytics: " + customEventName);
-            return AnalyticsResult.Ok;
         }
 
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) => CustomEvent(customEventName);
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) => CustomEvent(customEventName);
     }
 }

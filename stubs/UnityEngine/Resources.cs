@@ -8,8 +8,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-
-        public byte[] bytes { get; internal set; }
     }
 
     public class AudioClip : Object { }
@@ -42,18 +40,15 @@ namespace UnityEngine
 
         public float pixelsPerUnit => 100f;
 
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
+        public Bounds bounds => new Bounds { size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0) };
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, nameValue = texture?.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
-    public class Renderer : Component
+    public class SpriteRenderer : Component
     {
         public bool enabled { get; set; } = true;
-    }
 
-    public class SpriteRenderer : Renderer
-    {
         public Sprite sprite { get; set; }
 
         public Color color { get; set; } = Color.white;
@@ -81,19 +76,13 @@ namespace UnityEngine
             string name = Path.GetFileName(path);
             if (type == typeof(TextAsset))
             {
-                string file = FindFile(path, ".txt", ".json", ".bytes");
+                string file = FindFile(path, ".txt");
                 if (file == null) return null;
-                return new TextAsset { nameValue = name, text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
+                return new TextAsset { nameValue = name, text = File.ReadAllText(file) };
             }
             if (type == typeof(AudioClip))
             {
                 return FindFile(path, ".wav") == null ? null : new AudioClip { nameValue = name };
-            }
-            if (type == typeof(Texture2D) || type == typeof(Sprite))
-            {
-                Texture2D texture = LoadTexture(path);
-                if (texture == null || type == typeof(Texture2D)) return texture;
-                return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             }
             return null;
         }
@@ -112,11 +101,6 @@ namespace UnityEngine
         /// <summary>For Sprite: the sheet sliced into square cells (side = smaller of width and height), left to right, top to bottom, named "file_n".</summary>
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            if (typeof(T) != typeof(Sprite))
-            {
-                T single = Load<T>(path);
-                return single == null ? new T[0] : new[] { single };
-            }
             Texture2D texture = LoadTexture(path);
             if (texture == null) return new T[0];
             int cell = Math.Min(texture.width, texture.height);

@@ -57,9 +57,7 @@ namespace UnityEngine.UI
         public string text { get; set; } = "";
     }
 
-    public class Selectable : MonoBehaviour { }
-
-    public class Button : Selectable
+    public class Button : MonoBehaviour
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent { }
@@ -67,34 +65,24 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
         public string text { get; set; } = "";
     }
 
-    /// <summary>Places the active children in rows from the top-left: cellSize, spacing, columns fixed by constraintCount or as many as fit.</summary>
+    /// <summary>Places the active children in rows from the top-left: cellSize, spacing, columns fixed by constraintCount.</summary>
     public class GridLayoutGroup : MonoBehaviour
     {
-        public enum Constraint
-        {
-            Flexible,
-            FixedColumnCount
-        }
-
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
 
         public Vector2 spacing { get; set; }
-
-        public Constraint constraint { get; set; }
 
         public int constraintCount { get; set; } = 2;
 
         internal void Arrange()
         {
             if (!(transform is RectTransform container)) return;
-            int columns = constraint == Constraint.FixedColumnCount ? constraintCount
-                : (int)((container.rect.width + spacing.x + 0.001f) / (cellSize.x + spacing.x));
-            columns = Math.Max(1, columns);
+            int columns = constraintCount;
             int index = 0;
             foreach (Transform child in container.children)
             {
@@ -126,7 +114,7 @@ namespace UnityEngine.EventSystems
 {
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; }
     }
 
     public class BaseEventData
@@ -154,8 +142,7 @@ namespace UnityEngine.EventSystems
     public enum EventTriggerType
     {
         PointerDown = 2,
-        PointerUp = 3,
-        PointerClick = 4
+        PointerUp = 3
     }
 
     public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
@@ -166,7 +153,7 @@ namespace UnityEngine.EventSystems
         [Serializable]
         public class Entry
         {
-            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public EventTriggerType eventID;
             public TriggerEvent callback = new TriggerEvent();
         }
 
@@ -194,13 +181,11 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
 
         /// <summary>Calls the handler on every active component of the object implementing T; an exception is logged, as Unity does.</summary>
-        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        public static void Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
-            bool handled = false;
             foreach (Component c in target.components.ToArray())
             {
                 if (!(c is T handler) || (c is Behaviour b && !b.isActiveAndEnabled)) continue;
-                handled = true;
                 try
                 {
                     functor(handler, eventData);
@@ -210,7 +195,6 @@ namespace UnityEngine.EventSystems
                     Debug.LogException(e);
                 }
             }
-            return handled;
         }
     }
 }

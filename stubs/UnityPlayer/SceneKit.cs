@@ -85,12 +85,7 @@ public static class SceneKit
         return sprite;
     }
 
-    public static T Add<T>(GameObject go) where T : Component
-    {
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
-    }
-
-    /// <summary>The screen's "UITranslationPool": every Text of the screen, for EinsteinTranslationManager.</summary>
+    /// <summary>The screen's "UITranslationPool": the Texts under roots, those the translation manager knows by name.</summary>
     public static void TranslationPool(params GameObject[] roots)
     {
         var texts = new System.Collections.Generic.List<Text>();

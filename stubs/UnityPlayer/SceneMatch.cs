@@ -15,7 +15,6 @@ public static class SceneMatch
         match.AddComponent<EinsteinUIMatchTouchHandler>();
 
         var camera = new GameObject("Main Camera").AddComponent<Camera>();
-        camera.orthographic = true;
         camera.transform.position = new Vector3(0f, 0f, -10f);
         WorldObj("WorldBkgGreen", match, Blank("BackgroundGreen")).transform.localPosition = new Vector3(0f, 0f, 1f);
         ui.linkWorldGridContainer = WorldObj("WorldGrid", match);
@@ -154,7 +153,6 @@ public static class SceneMatch
         panels.linkPanelHintsFilterNumberOfHints = Txt("TextVisibleHints", filter);
         panels.linkPanelHintsFilterContainerForElements = Obj("HintFilterGrid", filter);
         var grid = panels.linkPanelHintsFilterContainerForElements.AddComponent<GridLayoutGroup>();
-        grid.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
         grid.cellSize = new Vector2(90f, 90f);
         Btn("ButtonCloseHintFilter", filter, panels.HandleClickedCloseAllPanels);
 

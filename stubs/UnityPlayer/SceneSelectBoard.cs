@@ -23,7 +23,6 @@ public static class SceneSelectBoard
         var grid = container.AddComponent<GridLayoutGroup>();
         grid.cellSize = new Vector2(300f, 200f);
         grid.spacing = new Vector2(30f, 30f);
-        grid.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
         grid.constraintCount = 3;
         select.linkPrefabForBoardElement = BoardElementPrefab(medals);
 
