@@ -44,17 +44,10 @@ public class CloudSaveTests : GameTest
 
     private bool Shown(string name) => !Run("show " + name).StartsWith("no active object");
 
-    /// <summary>
-    /// Runs frames until done holds. The server answers on its own thread in real time, so the game's clock is kept
-    /// near it (a frame per 10 ms): else the cloud's 5.32 s retries would overtake answers on the way.
-    /// </summary>
+    /// <summary>Runs frames until done holds (the cloud manager talks to the server every 5.32 s).</summary>
     private void WaitFor(Func<bool> done, string what)
     {
-        for (int i = 0; i < 2000 && !done(); i++)
-        {
-            UnityEngine.EngineLoop.RunFrame();
-            Thread.Sleep(10);
-        }
+        for (int i = 0; i < 2000 && !done(); i++) UnityEngine.EngineLoop.RunFrame();
         Assert.True(done(), "timed out waiting for " + what);
     }
 

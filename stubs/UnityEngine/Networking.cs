@@ -1,6 +1,7 @@
 // Stands in for Unity's web access (UnityEngine.Networking.UnityWebRequest, UnityEngine.WWW) over real HTTP,
 // and for Unity Analytics (UnityEngine.Analytics), which only logs.
 // UNITY_WEB_BASE_URL (read at each request) replaces scheme and host of every address; unset, a request fails at once.
+// The simulated clock waits for the network: a yielded request is answered before the next frame runs.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -112,13 +113,13 @@ namespace UnityEngine.Networking
             }
         }
 
-        /// <summary>True once the request's task has finished; its result is taken over here, on the engine's thread.</summary>
+        /// <summary>True once the request's task has finished (waited for, up to 10 s real time); its result is taken over here, on the engine's thread.</summary>
         public bool isDone
         {
             get
             {
                 if (finished) return true;
-                if (task == null || !task.IsCompleted) return false;
+                if (task == null || !task.Wait(TimeSpan.FromSeconds(10))) return false;
                 finished = true;
                 (_, byte[] body, error) = task.Result;
                 if (downloadHandler != null) downloadHandler.data = body;
