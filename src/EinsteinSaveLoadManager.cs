@@ -14,6 +14,7 @@ public class EinsteinSaveLoadManager
     private static readonly int MAX_EXTRA_TROPHIES = 2;
 
     private EinsteinGameManager einsteinGame;
+    private readonly Dictionary<EinsteinDifficultyType, string[]> boardLinesOfDifficulty = new Dictionary<EinsteinDifficultyType, string[]>();
 
     /// <summary>
     /// 
@@ -24,12 +25,16 @@ public class EinsteinSaveLoadManager
     }
 
     /// <summary>
-    /// 
+    /// The shipped boards of a difficulty, read once
     /// </summary>
     private string[] ReadBoardLines(EinsteinDifficultyType diff)
     {
-        TextAsset boardsFile = Resources.Load<TextAsset>("Boards/" + diff.ToString());
-        return boardsFile.text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        if (!boardLinesOfDifficulty.ContainsKey(diff))
+        {
+            TextAsset boardsFile = Resources.Load<TextAsset>("Boards/" + diff.ToString());
+            boardLinesOfDifficulty[diff] = boardsFile.text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+        return boardLinesOfDifficulty[diff];
     }
 
     /// <summary>
