@@ -408,7 +408,7 @@ public class EinsteinDatabaseManager
             return;
         }
 
-        CopyAndroidOldVersionDatabaseIfExists(destFilePath);
+        CopyAndroidOldVersionDatabaseIfExists(destFilePath, forceCopy);
     }
 
     /// <summary>
@@ -435,9 +435,8 @@ public class EinsteinDatabaseManager
     /// <summary>
     /// On some androids fucking forgot to start databases on /files instead of /cache ffs
     /// </summary>
-    private void CopyAndroidOldVersionDatabaseIfExists(string destFilePath)
+    private void CopyAndroidOldVersionDatabaseIfExists(string destFilePath, bool forceCopy)
     {
-        bool forceCopy = false;
         if (EinsteinDebugOptions.IsDebugReplaceDatabaseFromOldAndroidVersion() || !einsteinGame.prefsManager.IsMigratedOldDatabase()) { forceCopy = true; }
 
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

@@ -220,12 +220,14 @@ public class SavesAndBoardsTests : GameTest
     }
 
     [Fact]
-    public void CorruptDatabaseIsDeletedAndRecreated()
+    public void CorruptDatabaseWithACorruptOldCopyIsDeletedAndRecreated()
     {
         File.WriteAllText(DatabasePath, "not a database");
+        File.WriteAllText(OldAndroidDatabasePath, "not a database either");
 
         Restart();
 
+        Assert.True(Logged("WILL_TRY_TO_RESTORE_DB_DUE_TO_CORRUPT"));
         Assert.True(Logged("WILL_DELETE_CORRUPT_DB"));
         Assert.Equal(4, QueryInt("SELECT db_version FROM dynamic_db_ver"));
         Run("click ButtonEasy", "click BoardElem_1", "wait 2", "click ButtonSettings", "click ButtonExitMatch");
@@ -233,11 +235,24 @@ public class SavesAndBoardsTests : GameTest
     }
 
     [Fact]
+    public void CorruptDatabaseIsRestoredFromTheOldAndroidCopyAfterItsMigration()
+    {
+        WriteOldDatabase(3, OldAndroidDatabasePath);
+        Game.prefsManager.SetHasMigratedOldDatabase();
+        File.WriteAllText(DatabasePath, "not a database");
+
+        Restart();
+
+        Assert.True(Logged("WILL_TRY_TO_RESTORE_DB_DUE_TO_CORRUPT"));
+        Assert.False(Logged("WILL_DELETE_CORRUPT_DB"));
+        Run("click ButtonEasy");
+        Assert.Contains("\"" + EinsteinUtil.FormatMinutesSecondsString(80) + "\"", Run("show BoardElem_2/TextBestTime"));
+    }
+
+    [Fact]
     public void OldAndroidDatabaseIsCopiedOnce()
     {
-        string oldAndroidDatabase = Path.Combine(DataDir, "files", "nonodynamics");
-        Directory.CreateDirectory(Path.GetDirectoryName(oldAndroidDatabase));
-        WriteOldDatabase(3, oldAndroidDatabase);
+        WriteOldDatabase(3, OldAndroidDatabasePath);
 
         Restart();
 
@@ -276,6 +291,8 @@ public class SavesAndBoardsTests : GameTest
     }
 
     private string DatabasePath => Path.Combine(DataDir, "matchsave.db");
+
+    private string OldAndroidDatabasePath => Path.Combine(DataDir, "files", "nonodynamics");
 
     private IDbConnection Open(string path = null)
     {
