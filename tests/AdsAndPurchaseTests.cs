@@ -170,6 +170,9 @@ public class AdsAndPurchaseTests : GameTest
     [Fact]
     public void BuyRemoveAdsAtTheUnpaidStoreLeavesAdsOn()
     {
+        // no file in the data folder makes a purchase
+        System.IO.File.WriteAllText(System.IO.Path.Combine(DataDir, "PurchaseReceipts.txt"), "remove_ads\n");
+        Restart();
         OpenPurchasePanel();
         Run("click ButtonPurchaseRemoveAds", "wait 1");
         Assert.True(Logged("Store: purchase of remove_ads declined"));

@@ -11,6 +11,9 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason { PaymentDeclined }
 
+    // The stand-in store never fails to initialize: no reason is ever given.
+    public enum InitializationFailureReason { }
+
     public class StandardPurchasingModule
     {
         public readonly AppStore appStore;
@@ -84,6 +87,7 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
     }

@@ -1,7 +1,7 @@
 // Stands in for Unity IAP's UnityPurchasing and the app store behind it. It answers unpaid: every purchase fails,
 // unless a test sets CompletePurchasesForTests. Completed purchases keep their receipt (until given back with
-// ConfirmPendingPurchase) in persistentDataPath/PurchaseReceipts.txt, as a real store keeps them across restarts.
-using System.IO;
+// ConfirmPendingPurchase) in memory for each data folder, as a real store keeps them across restarts; no file or setting makes one.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
@@ -10,6 +10,8 @@ namespace UnityEngine.Purchasing
     {
         /// <summary>For tests only: the store completes purchases instead of declining them.</summary>
         public static bool CompletePurchasesForTests;
+
+        private static readonly Dictionary<string, HashSet<string>> receiptsByDataFolder = new Dictionary<string, HashSet<string>>();
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
@@ -20,14 +22,17 @@ namespace UnityEngine.Purchasing
         private class Store : IStoreController, IExtensionProvider
         {
             private readonly IStoreListener listener;
-            private readonly string receiptsFile = Path.Combine(Application.persistentDataPath, "PurchaseReceipts.txt");
+            private readonly HashSet<string> receipts;
 
             public ProductCollection products { get; }
 
             public Store(IStoreListener storeListener, ConfigurationBuilder builder)
             {
                 listener = storeListener;
-                var receipts = File.Exists(receiptsFile) ? File.ReadAllLines(receiptsFile) : new string[0];
+                if (!receiptsByDataFolder.TryGetValue(Application.persistentDataPath, out receipts))
+                {
+                    receipts = receiptsByDataFolder[Application.persistentDataPath] = new HashSet<string>();
+                }
                 products = new ProductCollection(builder.productIds.Select(id => new Product(id, receipts.Contains(id))).ToArray());
                 EngineLoop.Log("Store: " + builder.module.appStore + (builder.module.useFakeStoreAlways ? " (fake store)" : "")
                     + " connected, receipts: " + string.Join(",", receipts));
@@ -58,7 +63,8 @@ namespace UnityEngine.Purchasing
             private void SetReceipt(Product product, bool receipt)
             {
                 product.hasReceipt = receipt;
-                File.WriteAllLines(receiptsFile, products.all.Where(p => p.hasReceipt).Select(p => p.definition.id));
+                if (receipt) receipts.Add(product.definition.id);
+                else receipts.Remove(product.definition.id);
             }
         }
     }

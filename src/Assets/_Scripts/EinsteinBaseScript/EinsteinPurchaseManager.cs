@@ -38,6 +38,11 @@ public class EinsteinPurchaseManager : MonoBehaviour, IStoreListener
 		isAdsRemovedPurchased = removeAdsProduct.hasReceipt;
 	}
 
+	public void OnInitializeFailed(InitializationFailureReason error)
+	{
+		Debug.Log("Store initialization failed: " + error);
+	}
+
 	// Called every few frames by the ads manager.
 	public bool IsAdsRemovedPurchased()
 	{
