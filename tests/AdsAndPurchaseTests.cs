@@ -232,6 +232,7 @@ public class AdsAndPurchaseTests : GameTest
         Assert.True(Logged("Firebase: FIRST_EXECUTION"));
         Assert.True(Logged("Firebase: SCREEN_MAIN_MENU"));
         Assert.True(Logged("Firebase: ERROR__CLOUD_WEB_REQUEST_ERROR extrainfo=Cannot resolve destination"));
+        Assert.True(Logged("Analytics: ERROR__CLOUD_WEB_REQUEST_ERROR extrainfo=Cannot resolve destination"));
         Assert.True(Logged("Firebase: SELECT_LANGUAGE_PT"));
         Assert.True(Logged("Firebase: SCREEN_SELECT_BOARD_EASY"));
         Assert.True(Logged("Firebase: SCREEN_MATCH BOARD_NUM=1"));

@@ -6,8 +6,7 @@ public class MatchBoardTests : GameTest
 {
     public MatchBoardTests()
     {
-        // The match screen caches its bar heights for 1.5 s from the start of the game; enter it later, as a player does.
-        Run("wait 2", "click ButtonEasy", "click BoardElem_1", "wait 1");
+        Run("click ButtonEasy", "click BoardElem_1", "wait 1");
     }
 
     private static Transform Square(int line, int col) => GameObject.Find("WorldSquare_Line" + line + "_Col" + col).transform;

@@ -43,6 +43,7 @@ public class MenuTests : GameTest
         foreach (string name in new[] { "Easy", "Medium", "Hard", "Extreme", "Insane" })
         {
             Run("click Button" + name);
+            Assert.True(Logged("Sound: button_press"), "the first click of the session plays its sound");
             Assert.Contains("TextSelectBoardTitle \"" + name + "\"", Run("show Canvas"));
             Assert.Equal(name.ToUpper(), Game.selectedDifficulty.ToString());
             Run("click ButtonBack");
@@ -147,7 +148,7 @@ public class MenuTests : GameTest
     [Fact]
     public void AfterAWinTheBigMedalFliesToItsBoard()
     {
-        Run("wait 2", "click ButtonEasy", "click BoardElem_2", "wait 3");
+        Run("click ButtonEasy", "click BoardElem_2", "wait 3");
         TypeTheAnswer();
         for (int i = 0; i < 60 && GameObject.Find("EinsteinUISelectBoard") == null; i++) Run("wait 0.1");
 

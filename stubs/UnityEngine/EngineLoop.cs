@@ -19,6 +19,9 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static string pendingScene;
 
+        /// <summary>Where Unity's clock (counted from the app's launch) stands when the first scene shows, after the splash screen.</summary>
+        private const double SplashSeconds = 3;
+
         internal static bool building;
         internal static double clock;
         internal static int frameCount;
@@ -150,7 +153,7 @@ namespace UnityEngine
             Input.Reset();
             ExceptionCount = 0;
             QuitRequested = false;
-            clock = 0;
+            clock = SplashSeconds;
             frameCount = 0;
             Application.targetFrameRate = -1;
             PlayerPrefs.Forget();

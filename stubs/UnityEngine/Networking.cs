@@ -4,6 +4,7 @@
 // The simulated clock waits for the network: a yielded request is answered before the next frame runs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -158,6 +159,9 @@ namespace UnityEngine.Analytics
             EngineLoop.Log("Analytics: " + customEventName);
         }
 
-        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData) => CustomEvent(customEventName);
+        public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
+        {
+            EngineLoop.Log("Analytics: " + customEventName + string.Concat(eventData.Select(pair => " " + pair.Key + "=" + pair.Value)));
+        }
     }
 }

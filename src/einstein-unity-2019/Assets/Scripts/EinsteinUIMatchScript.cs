@@ -102,10 +102,10 @@ public class EinsteinUIMatchScript : MonoBehaviour
 
 
     private float lastCachedBottomBarHeightFactorValue;
-    private float lastCachedBottomBarHeightFactorTime = -999f;
+    private float lastCachedBottomBarHeightFactorTime;
 
     private float lastCachedTopBarHeightFactorValue;
-    private float lastCachedTopBarHeightFactorTime = -999f;
+    private float lastCachedTopBarHeightFactorTime;
 
     private float lastCheckUpdateBannerTime;
 
