@@ -131,6 +131,22 @@ public class MatchBoardTests : GameTest
     }
 
     [Fact]
+    public void PinchZoomsWithNoPanNorTap()
+    {
+        Run("click WorldSquare_Line0_Col0", "wait 1");
+        var selector = GameObject.Find("GridSelector").transform.position;
+        var camera = Cam.transform.position;
+
+        Run("pinch 200 700", "wait 1");
+        Assert.True(Cam.orthographicSize < Zoom.boardMaxZoomOut - 1f);
+        Assert.Equal(camera.x, Cam.transform.position.x, 3);
+        Assert.Equal(selector.x, GameObject.Find("GridSelector").transform.position.x, 3);
+
+        Run("pinch 700 200", "wait 1");
+        Assert.Equal(Zoom.boardMaxZoomOut, Cam.orthographicSize, 3);
+    }
+
+    [Fact]
     public void TapOnASquareUnderTheTopBarGoesToTheBarNotTheSquare()
     {
         Run("zoom 100", "wait 1");

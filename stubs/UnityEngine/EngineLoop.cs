@@ -399,9 +399,16 @@ namespace UnityEngine
         Escape = 27
     }
 
-    /// <summary>Keyboard and mouse as the player sets them; each simulated change shows in the next frame.</summary>
+    public struct Touch
+    {
+        public Vector2 position;
+    }
+
+    /// <summary>Keyboard, mouse and touches as the player sets them; each simulated change shows in the next frame.</summary>
     public static class Input
     {
+        private static readonly Queue<Touch[]> touchQueue = new Queue<Touch[]>();
+        private static Touch[] touches = new Touch[0];
         private static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
         private static HashSet<KeyCode> frameKeys = new HashSet<KeyCode>();
         private static readonly Queue<(Vector3 position, bool pressed)> mouseQueue = new Queue<(Vector3, bool)>();
@@ -411,6 +418,10 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
 
         public static Vector2 mouseScrollDelta { get; private set; }
+
+        public static int touchCount => touches.Length;
+
+        public static Touch GetTouch(int index) => touches[index];
 
         public static bool GetKeyDown(KeyCode key) => frameKeys.Contains(key);
 
@@ -423,6 +434,8 @@ namespace UnityEngine
         public static void SimulateMouse(Vector3 screenPos, bool pressed) => mouseQueue.Enqueue((screenPos, pressed));
 
         public static void SimulateScroll(float deltaY) => pendingScroll += deltaY;
+
+        public static void SimulateTouches(params Vector2[] positions) => touchQueue.Enqueue(positions.Select(p => new Touch { position = p }).ToArray());
 
         internal static void BeginFrame()
         {
@@ -437,6 +450,7 @@ namespace UnityEngine
                 up = !next.pressed && pressed;
                 pressed = next.pressed;
             }
+            if (touchQueue.Count > 0) touches = touchQueue.Dequeue();
             mouseScrollDelta = new Vector2(0, pendingScroll);
             pendingScroll = 0;
         }
@@ -446,6 +460,8 @@ namespace UnityEngine
             pendingKeys.Clear();
             frameKeys.Clear();
             mouseQueue.Clear();
+            touchQueue.Clear();
+            touches = new Touch[0];
             pressed = down = up = false;
             pendingScroll = 0;
             mousePosition = Vector3.zero;

@@ -18,6 +18,8 @@ namespace UnityEngine
 
         public static Vector2 one => new Vector2(1, 1);
 
+        public static float Distance(Vector2 a, Vector2 b) => ((Vector3)a - (Vector3)b).magnitude;
+
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
     }

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class Player
 {
     private const int SettleFrames = 5;
-    private const string Help = "commands: show [name] | click name | hold name seconds | type name text | key escape | drag x1 y1 x2 y2 | zoom delta | wait seconds | quit\n";
+    private const string Help = "commands: show [name] | click name | hold name seconds | type name text | key escape | drag x1 y1 x2 y2 | pinch d1 d2 | zoom delta | wait seconds | quit\n";
 
     public static void Start()
     {
@@ -82,6 +82,9 @@ public static class Player
             case "drag":
                 Need(w, 5);
                 return Drag(new Vector3(Number(w[1]), Number(w[2]), 0f), new Vector3(Number(w[3]), Number(w[4]), 0f));
+            case "pinch":
+                Need(w, 3);
+                return Pinch(Number(w[1]), Number(w[2]));
             case "zoom":
                 Need(w, 2);
                 Input.SimulateScroll(Number(w[1]));
@@ -206,6 +209,25 @@ public static class Player
             EngineLoop.RunFrame();
         }
         Input.SimulateMouse(to, false);
+        return "";
+    }
+
+    /// <summary>Two fingers about the middle of the screen, from d1 to d2 pixels apart; as Unity does, the first also drives the mouse.</summary>
+    private static string Pinch(float from, float to)
+    {
+        const int steps = 10;
+        var middle = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        var first = middle;
+        for (int i = 0; i <= steps; i++)
+        {
+            float half = (from + (to - from) * i / steps) / 2f;
+            first = new Vector2(middle.x - half, middle.y);
+            Input.SimulateTouches(first, new Vector2(middle.x + half, middle.y));
+            Input.SimulateMouse(first, true);
+            EngineLoop.RunFrame();
+        }
+        Input.SimulateTouches();
+        Input.SimulateMouse(first, false);
         return "";
     }
 

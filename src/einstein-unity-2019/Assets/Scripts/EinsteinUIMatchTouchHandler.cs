@@ -1,11 +1,12 @@
 using UnityEngine;
 
-// Takes the player's touches on the match board: a tap selects the square under it, a drag pans the camera, a scroll zooms.
+// Takes the player's touches on the match board: a tap selects the square under it, a drag pans the camera, a pinch or a scroll zooms.
 public class EinsteinUIMatchTouchHandler : MonoBehaviour
 {
     // Static data.
     private static readonly float MAX_TAP_MOVE_PIXELS = 10f;
     private static readonly float ZOOM_PER_SCROLL_STEP = 0.5f;
+    private static readonly float ZOOM_PER_PINCH_PIXEL = 0.01f;
 
     // Internal data.
     private EinsteinGameManager einsteinGame;
@@ -15,6 +16,7 @@ public class EinsteinUIMatchTouchHandler : MonoBehaviour
     private bool isDragging;
     private Vector3 touchStartPos;
     private Vector3 lastTouchPos;
+    private float lastPinchDistance;
 
     void Awake()
     {
@@ -37,7 +39,31 @@ public class EinsteinUIMatchTouchHandler : MonoBehaviour
             linkCameraZoom.AddDeltaZoomToCamera(-Input.mouseScrollDelta.y * ZOOM_PER_SCROLL_STEP);
         }
 
+        if (Input.touchCount == 2)
+        {
+            UpdatePinch();
+            return;
+        }
+        if (lastPinchDistance > 0f)
+        {
+            // The pinch ended: what the remaining finger does is no tap nor drag.
+            lastPinchDistance = 0f;
+            isTouching = false;
+        }
         UpdateTouch();
+    }
+
+    private void UpdatePinch()
+    {
+        isTouching = true;
+        isDragging = true;
+        float pinchDistance = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
+        if (lastPinchDistance > 0f)
+        {
+            // Fingers apart zoom in, that is a smaller orthographic size.
+            linkCameraZoom.AddDeltaZoomToCamera((lastPinchDistance - pinchDistance) * ZOOM_PER_PINCH_PIXEL);
+        }
+        lastPinchDistance = pinchDistance;
     }
 
     public bool IsTouchHappeningRightNow()
