@@ -56,7 +56,6 @@ public class EinsteinUIMatchTouchHandler : MonoBehaviour
     private void UpdatePinch()
     {
         isTouching = true;
-        isDragging = true;
         float pinchDistance = Vector2.Distance(Input.GetTouch(0).position, Input.GetTouch(1).position);
         if (lastPinchDistance > 0f)
         {
