@@ -347,9 +347,10 @@ public class EinsteinDatabaseManager
     {
         // Step 1: check if the database file is corrupt
         // call open and close because if poorly constructed then it may have exception calling .CreateCommand();
+        IDbConnection conn = null;
         try
         {
-            IDbConnection conn = new SqliteConnection("URI=file:" + databaseFullPath);
+            conn = new SqliteConnection("URI=file:" + databaseFullPath);
             conn.Open();
             IDbCommand dbcmd = conn.CreateCommand();
             string sqlQuery = "SELECT * FROM " + EinsteinMatchSaveHeaderDAO.TABLE_NAME + " LIMIT 1 ;";
@@ -364,6 +365,7 @@ public class EinsteinDatabaseManager
         }
         catch (System.Exception)
         {
+            if (conn != null) { conn.Close(); }
             einsteinGame.ReportError("DB_CORRUPT_METHOD_1");
             Debug.Log("Database corrupted method 1");
             return true;
@@ -372,7 +374,7 @@ public class EinsteinDatabaseManager
         // Step 2: if still alive, check if the file does not contain any strange characters
         try
         {
-            IDbConnection conn = new SqliteConnection("URI=file:" + databaseFullPath);
+            conn = new SqliteConnection("URI=file:" + databaseFullPath);
             conn.Open();
             IDbCommand dbcmd = conn.CreateCommand();
             string sqlQuery = "SELECT name FROM sqlite_master WHERE type='table' AND name='" + EinsteinMatchSaveHeaderDAO.TABLE_NAME + "' ;";
@@ -408,15 +410,18 @@ public class EinsteinDatabaseManager
             return;
         }
 
+#if UNITY_IOS
+        CopyIOSOldVersionDatabaseIfExists(destFilePath, forceCopy);
+#elif UNITY_ANDROID
         CopyAndroidOldVersionDatabaseIfExists(destFilePath, forceCopy);
+#endif
     }
 
     /// <summary>
     /// 
     /// </summary>
-    private void CopyIOSOldVersionDatabaseIfExists(string destFilePath)
+    private void CopyIOSOldVersionDatabaseIfExists(string destFilePath, bool forceCopy)
     {
-        bool forceCopy = false;
         if (EinsteinDebugOptions.IsDebugReplaceDatabaseFromOldAndroidVersion() || !einsteinGame.prefsManager.IsMigratedOldDatabase()) { forceCopy = true; }
 
         // 2018: nonodynamics.db

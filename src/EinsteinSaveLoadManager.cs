@@ -132,7 +132,7 @@ public class EinsteinSaveLoadManager
         }
 
         // never won: no best time, and medals counted from -1
-        EinsteinCurrentMatch match = new EinsteinCurrentMatch(boardNum, diff, 0, -1, header.numVarsLines, header.numElementsCols, correctElement, varTypes, ReadBoardHints(boardParts[2]));
+        EinsteinCurrentMatch match = new EinsteinCurrentMatch(boardNum, diff, 0, -1, header.numVarsLines, header.numElementsCols, correctElement, varTypes, ReadBoardHints(boardParts[2]), header.isPositional, header.isCyclic);
 
         EinsteinRawBoardDynamicSave saveData = einsteinGame.databaseManager.LoadMatchSaveRawData(boardNum, diff);
         if (saveData != null)

@@ -113,6 +113,26 @@ public class MatchTests : GameTest
     }
 
     [Fact]
+    public void GermanAndFrenchHintsReadAsSentences()
+    {
+        string Hint(EinsteinLanguageType lang, EinsteinVariableType from, int fromElem, EinsteinVariableType to, int toElem, bool positive)
+        {
+            Game.SetSelectedLanguage(lang);
+            return Regex.Replace(Game.hintsManager.BuildHintText(fromElem, toElem, from, to, positive), "<[^>]+>", "");
+        }
+        const EinsteinLanguageType DE = EinsteinLanguageType.DE, FR = EinsteinLanguageType.FR;
+
+        // German relative clauses: "the one who drinks the water / eats the steak / likes the costume, ..."
+        Assert.Equal("Derjenige, der das Wasser trinkt, ist Arzt", Hint(DE, EinsteinVariableType.DRINK, 4, EinsteinVariableType.PROFESSION, 1, true));
+        Assert.Equal("Derjenige, der das Steak isst, ist nicht Arzt", Hint(DE, EinsteinVariableType.EAT, 7, EinsteinVariableType.PROFESSION, 1, false));
+        Assert.Equal("Derjenige, der das Arabische Kostüm mag, ist Arzt", Hint(DE, EinsteinVariableType.PERSON_VISUAL, 0, EinsteinVariableType.PROFESSION, 1, true));
+
+        // French: the connector follows the game played (headphones: "avec des"), not the element it starts from
+        Assert.Equal("Rayan joue avec des Écouteur", Hint(FR, EinsteinVariableType.NAME, 0, EinsteinVariableType.PLAY_GAME, 1, true));
+        Assert.Equal("Florian ne joue pas à Ordinateur", Hint(FR, EinsteinVariableType.NAME, 1, EinsteinVariableType.PLAY_GAME, 0, false));
+    }
+
+    [Fact]
     public void HintFilterPanelFiltersAndResetsWhenNoHintIsLeft()
     {
         Run("click ButtonFilter");
@@ -180,15 +200,20 @@ public class MatchTests : GameTest
     [Fact]
     public void CheckSolutionListsWhatIsWrongAndShowsTheFirstWrongHint()
     {
-        // Taking element 0 from board 1's middle square (selected at start) breaks some of its hints
-        Run("click Keypad_0", "click ButtonSettings", "click ButtonCheckSolution");
+        // Board 1's game 8 (keypad 2) set beside weather 3 (column 1) breaks hint 3, "weather 2 plays game 8";
+        // the hints whose other element is not placed yet are not broken
+        Run("click WorldSquare_Line1_Col1", "hold Keypad_2 0.7", "click ButtonSettings", "click ButtonCheckSolution");
 
         Assert.True(Shown("PanelCheckSolution"));
         string message = Text("TextCheckSolution");
         Assert.Contains("incomplete squares", message);
-        int firstWrong = int.Parse(Regex.Match(message, @"incompatible with your solution: #(\d+)").Groups[1].Value);
+        Assert.EndsWith("incompatible with your solution: #3", message);
         Run("click ButtonCloseCheckSolution");
-        Assert.Equal($"Hint <color=#00FF33>#{firstWrong}</color>", Text("TextHintNumber"));
+        Assert.Equal("Hint <color=#00FF33>#3</color>", Text("TextHintNumber"));
+
+        // after a restart the board is checked again
+        Run("click ButtonSettings", "click ButtonRestart", "click ButtonRestartYes", "click ButtonSettings", "click ButtonCheckSolution");
+        Assert.DoesNotContain("incompatible", Text("TextCheckSolution"));
     }
 
     [Fact]

@@ -95,7 +95,7 @@ public class EinsteinTranslationManager
     //- Return language names.
     public string GetLanguageName(EinsteinLanguageType selectedLanguage)
     {
-        switch (einsteinGame.SelectedLanguage)
+        switch (selectedLanguage)
         {
             case EinsteinLanguageType.PT: return "Portuguese";
             case EinsteinLanguageType.ES: return "Spanish";

@@ -42,7 +42,7 @@ namespace UnityEngine.Networking
         internal override bool KeepWaiting => !webRequest.isDone;
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbPOST = "POST";
 
@@ -70,6 +70,13 @@ namespace UnityEngine.Networking
         }
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
+
+        /// <summary>Releases the request with its handlers (Unity frees their native memory).</summary>
+        public void Dispose()
+        {
+            uploadHandler = null;
+            downloadHandler = null;
+        }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -132,7 +139,7 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    public class WWW : YieldInstruction
+    public class WWW : YieldInstruction, IDisposable
     {
         private readonly UnityWebRequest request;
 
@@ -147,6 +154,8 @@ namespace UnityEngine
         public string error => request.isDone ? request.error : null;
 
         public string text => request.isDone ? request.downloadHandler.text : "";
+
+        public void Dispose() => request.Dispose();
     }
 }
 

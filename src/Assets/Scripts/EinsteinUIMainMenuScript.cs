@@ -346,7 +346,8 @@ public class EinsteinUIMainMenuScript : MonoBehaviour
 
     void HandleResponseLoginSecondStep(bool isWwwError, EinsteinServerRawResponseHeader responseHeader) {
         if (isWwwError == true) {
-            return; // NO OP
+            ShowPanelLoginError("No Internet");
+            return;
         }
 
         if (responseHeader.status.Equals("OK") == false) {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class DatabaseValuePair
 {
@@ -53,7 +54,7 @@ public class DatabaseValuePair
 			enumerator.MoveNext();
 			KeyValuePair<string, object> current = enumerator.Current;
 			object value = current.Value;
-			string str = value.ToString();
+			string str = Convert.ToString(value, CultureInfo.InvariantCulture);
 			if (value is string)
 			{
 				str = "'" + value.ToString().Replace("'", "''") + "'";

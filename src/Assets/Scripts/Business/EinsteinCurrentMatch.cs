@@ -44,7 +44,7 @@ public class EinsteinCurrentMatch
     public int lastUndoStepGroup;
     EinsteinCheckSolutionData lastCachedCheckSolData;
 
-    public EinsteinCurrentMatch(int boardNumber, EinsteinDifficultyType boardDiffType, int bestTimeSeconds, int extraTrophies, int numLines, int numCols, int[,] correctElement, EinsteinVariableType[] varTypes, List<EinsteinHint> hints)
+    public EinsteinCurrentMatch(int boardNumber, EinsteinDifficultyType boardDiffType, int bestTimeSeconds, int extraTrophies, int numLines, int numCols, int[,] correctElement, EinsteinVariableType[] varTypes, List<EinsteinHint> hints, bool isPositional, bool isCyclic)
     {
         this.boardNumber = boardNumber;
         this.boardDiffType = boardDiffType;
@@ -54,6 +54,8 @@ public class EinsteinCurrentMatch
         this.numColsElements = numCols;
         this.correctElement = correctElement;
         this.varTypes = varTypes;
+        this.isPositional = isPositional;
+        this.isCyclic = isCyclic;
 
         this.hintFilterEnabledElements = new bool[this.numLinesVars, this.numColsElements];
         this.isPossible = new bool[this.numLinesVars, this.numColsElements, this.numColsElements];
@@ -75,6 +77,7 @@ public class EinsteinCurrentMatch
             }
         }
         undoSteps.Clear();
+        lastCachedCheckSolData = null;
         OpenFirstLineOfBoardIfApplicable();
         OpenRandomSquaresAndLinesIfDebugActive();
         currentHintConnectionFilter = EinsteinHintConnectionFilterType.ALL_CONNECTIONS;
@@ -265,6 +268,7 @@ public class EinsteinCurrentMatch
                 hints[i].isShelved = hintsDeletedArray[i];
             }
         }
+        this.lastCachedCheckSolData = null;
         this.isPendingRebuildVisibleHints = true;
         this.isPendingRefreshAllSquares = true;
         this.isPendingCheckMatchEnd = true;
@@ -679,7 +683,7 @@ public class EinsteinCurrentMatch
             bool isPositionalRelation = hint.isPositive;
             int boardColFrom = GetBoardColWithUniqueElement(varLineFrom, varElemIndexFrom);
             int boardColTo = GetBoardColWithUniqueElement(varLineTo, varElemIndexTo);
-            if (boardColFrom < 0 && boardColTo < 0)
+            if (boardColFrom < 0 || boardColTo < 0)
                 continue;
             bool result1 = false;
             if (boardColFrom == boardColTo && !isPositionalRelation) result1 = true;

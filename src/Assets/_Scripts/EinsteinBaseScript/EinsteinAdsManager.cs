@@ -169,8 +169,9 @@ public class EinsteinAdsManager {
 		float maxBannerHeightPixels = (int)(UnityEngine.Screen.height * 0.12f);
 
 		float screenWidthPixels = UnityEngine.Screen.width;
+		float screenDpi = UnityEngine.Screen.dpi > 0 ? UnityEngine.Screen.dpi : 160.0f; // 0 when the platform does not know it
 		currentBannerSize = AdSize.Banner;
-		if (screenWidthPixels >= 728 * (UnityEngine.Screen.dpi / 160.0f) && maxBannerHeightPixels >= 90.0f * (UnityEngine.Screen.dpi / 160.0f)) {
+		if (screenWidthPixels >= 728 * (screenDpi / 160.0f) && maxBannerHeightPixels >= 90.0f * (screenDpi / 160.0f)) {
 			currentBannerSize = AdSize.Leaderboard;
 		}
 

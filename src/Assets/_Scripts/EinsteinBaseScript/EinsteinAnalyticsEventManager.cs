@@ -21,7 +21,8 @@ public class EinsteinAnalyticsEventManager {
 	public void SendEventWithParam(EinsteinAnalyticsEventType eventType, string paramName, int paramVal) 
 	{
 		FirebaseAnalytics.LogEvent (eventType.ToString(), paramName, paramVal);
-		Analytics.CustomEvent (eventType.ToString());
+		Analytics.CustomEvent (eventType.ToString(), new Dictionary<string, object>
+			{{ paramName, paramVal }} );
 	}
 
 	public void SendErrorCode(string errorCode, string extraInfo)

@@ -285,10 +285,12 @@ public class EinsteinCloudSaveManager
             Debug.Log("WWW - Error: " + www.error + "  URL: " + fullRequestUrl);
 
             einsteinGame.ReportError("CLOUD_WWW_DOWNLOAD_ERROR", null, www.error);
+            www.Dispose();
             yield break;
         }
 
         string downloadedProgressText = www.text;
+        www.Dispose();
         ParseDownloadedProgressText(downloadedProgressText);
     }
 
@@ -629,6 +631,7 @@ public class EinsteinCloudSaveManager
             Debug.Log("UnityWebRequest - Error: " + postRequest.error);
 
             einsteinGame.ReportError("CLOUD_WEB_REQUEST_ERROR", null, postRequest.error);
+            postRequest.Dispose();
             HandleCommandResponse(true, null);
             yield break;
         }
@@ -637,7 +640,6 @@ public class EinsteinCloudSaveManager
         try
         {
             parsedResponse = EinsteinServerRawResponseHeader.BuildFromRawBytes(postRequest.downloadHandler.text);
-            HandleCommandResponse(false, parsedResponse);
         }
         catch(System.Exception)
         {
@@ -649,6 +651,10 @@ public class EinsteinCloudSaveManager
 
             einsteinGame.ReportError("JSON_CLOUD_PARSE_ERROR", null, detailsStr);
         }
+        postRequest.Dispose();
+
+        // an answer that can't be read is a failed request
+        HandleCommandResponse(parsedResponse == null, parsedResponse);
     }
 
 

@@ -177,7 +177,7 @@ public class EinsteinHintsGrammarGerman : EinsteinBaseHintGrammar
 				connection_text = "trinkt " + to_element_text;
 			} else
 			{
-				connection_text = "trinkt keinen " + to_element_text;
+				connection_text = "trinkt k" + GetEinEineEinenConnector(toVariable, toElementIndex) + " " + to_element_text;
 			}
 		}
 
@@ -188,7 +188,7 @@ public class EinsteinHintsGrammarGerman : EinsteinBaseHintGrammar
 				connection_text = "isst " + to_element_text;
 			} else
 			{
-				connection_text = "isst keinen " + to_element_text;
+				connection_text = "isst k" + GetEinEineEinenConnector(toVariable, toElementIndex) + " " + to_element_text;
 			}
 		}
 
@@ -298,7 +298,7 @@ public class EinsteinHintsGrammarGerman : EinsteinBaseHintGrammar
 
 		if (fromVariable == EinsteinVariableType.WEATHER || fromVariable == EinsteinVariableType.PERSON_VISUAL)
 		{
-			return "Derjenige, " + GetDieDasDerNominativConnector(fromVariable, fromElementIndex) + " " + from_element_text + " mag";
+			return "Derjenige, der " + GetDieDasDerNominativConnector(fromVariable, fromElementIndex) + " " + from_element_text + " mag,";
 		}
 
 		if (fromVariable == EinsteinVariableType.MUSIC_INSTRUMENT)
@@ -308,17 +308,17 @@ public class EinsteinHintsGrammarGerman : EinsteinBaseHintGrammar
 
 		if (fromVariable == EinsteinVariableType.PET || fromVariable == EinsteinVariableType.CASH || fromVariable == EinsteinVariableType.HAT)
 		{
-			return "Derjenige, der einen " + from_element_text + " hat,";
+			return "Derjenige, der " + GetEinEineEinenConnector(fromVariable, fromElementIndex) + " " + from_element_text + " hat,";
 		}
 
 		if (fromVariable == EinsteinVariableType.DRINK)
 		{
-			return "Derjenige, " + GetDieDasDerNominativConnector(fromVariable, fromElementIndex) + " " + from_element_text + " trinkt,";
+			return "Derjenige, der " + GetDieDasDerNominativConnector(fromVariable, fromElementIndex) + " " + from_element_text + " trinkt,";
 		}
 
 		if (fromVariable == EinsteinVariableType.EAT)
 		{
-			return "Derjenige, " + GetDieDasDerNominativConnector(fromVariable, fromElementIndex) + " " + from_element_text + " isst,";
+			return "Derjenige, der " + GetDieDasDerNominativConnector(fromVariable, fromElementIndex) + " " + from_element_text + " isst,";
 		}
 
 		if (fromVariable == EinsteinVariableType.SPORT)
@@ -439,6 +439,7 @@ public class EinsteinHintsGrammarGerman : EinsteinBaseHintGrammar
 			}
 		}
 
-		return "einen";
+		int connection_type = dasDerDiePrefixesByElem[(int)refVariable, refElementIndex];
+		return connection_type == PREFIX_DER ? "einen" : connection_type == PREFIX_DAS ? "ein" : "eine";
 	}
 }

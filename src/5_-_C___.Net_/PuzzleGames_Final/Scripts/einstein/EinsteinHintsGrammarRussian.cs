@@ -240,6 +240,9 @@ public class EinsteinHintsGrammarRussian : EinsteinBaseHintGrammar
 			if (fromElementIndex == ELEM_INDEX_BALLET)
 			{
 				return "У того кто танцует ";
+			} else if (fromElementIndex == ELEM_INDEX_BOXING)
+			{
+				return "Тот кто практикует ";
 			} else 
 			{
 				return "Тот кто играет в ";

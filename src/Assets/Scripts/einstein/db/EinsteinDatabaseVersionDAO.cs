@@ -32,7 +32,6 @@ public class EinsteinDatabaseVersionDAO
     public void SetDatabaseVersion(IDbConnection conn, int newVersion)
     {
         IDbCommand cmd = conn.CreateCommand();
-        cmd = conn.CreateCommand();
 
         cmd.CommandText = "DELETE FROM " + TABLE_NAME + " ; ";
         cmd.ExecuteNonQuery();
@@ -41,6 +40,7 @@ public class EinsteinDatabaseVersionDAO
         valuesToInsert.put("db_version", newVersion);
         cmd.CommandText = "INSERT INTO " + TABLE_NAME + " (" + valuesToInsert.getColumns() + ") VALUES (" + valuesToInsert.getValues() + ") ";
         cmd.ExecuteNonQuery();
+        cmd.Dispose();
     }
 
     public int GetDatabaseVersion(IDbConnection conn)

@@ -181,13 +181,13 @@ public class EinsteinHintsGrammarFrench : EinsteinBaseHintGrammar {
         }
         if(toVariable == EinsteinVariableType.PLAY_GAME) {
             if(isPositive) {
-                if(fromElementIndex == ELEM_INDEX_HEADPHONE) {
+                if(toElementIndex == ELEM_INDEX_HEADPHONE) {
                     answer = "joue avec des";
                 } else {
                     answer = "joue à";
                 }
             } else {
-                if(fromElementIndex == ELEM_INDEX_HEADPHONE) {
+                if(toElementIndex == ELEM_INDEX_HEADPHONE) {
                     answer = "ne joue pas avec des";
                 } else {
                     answer = "ne joue pas à";
@@ -310,6 +310,9 @@ public class EinsteinHintsGrammarFrench : EinsteinBaseHintGrammar {
             }
             return "Celui qui boit " + GetDeLaOrDuConnector(fromVariable, fromElementIndex) + " ";
         } else if(fromVariable == EinsteinVariableType.EAT) {
+            if(fromElementIndex == ELEM_INDEX_PINNEAPLE) {
+                return "Le mangeur " + GetDeLaOrDuConnector(fromVariable, fromElementIndex);
+            }
             return "Le mangeur " + GetDeLaOrDuConnector(fromVariable, fromElementIndex) + " ";
         } else if(fromVariable == EinsteinVariableType.SPORT) {
             if(fromElementIndex == ELEM_INDEX_BALLET) {
