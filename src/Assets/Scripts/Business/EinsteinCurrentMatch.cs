@@ -167,15 +167,15 @@ public class EinsteinCurrentMatch
     {
         if (this.lastCachedCheckSolData != null && lastCachedCheckSolMovements == numMovementsAfterLoad)
             return this.lastCachedCheckSolData;
-        bool incompleteSquares = true;
-        bool nonUniqueSquares = true;
+        bool allSquaresComplete = true;
+        bool allSquaresUnique = true;
         List<int> hintsThatAreFalse = GetWrongHintsListOfficialByHintAnalysis();
         for (int l = 0; l < this.numLinesVars; l++)
         {
             for (int c = 0; c < this.numColsElements; c++)
             {
                 int se = GetSingleSelectedElement(l, c);
-                if (se < 0) incompleteSquares = false;
+                if (se < 0) allSquaresComplete = false;
             }
         }
         for (int l = 0; l < this.numLinesVars; l++)
@@ -186,11 +186,11 @@ public class EinsteinCurrentMatch
                 {
                     int se1 = GetSingleSelectedElement(l, c);
                     int se2 = GetSingleSelectedElement(l, e);
-                    if (se1 == se2) nonUniqueSquares = false;
+                    if (se1 == se2) allSquaresUnique = false;
                 }
             }
         }
-        lastCachedCheckSolData = new EinsteinCheckSolutionData(hintsThatAreFalse, !incompleteSquares, !nonUniqueSquares);
+        lastCachedCheckSolData = new EinsteinCheckSolutionData(hintsThatAreFalse, !allSquaresComplete, !allSquaresUnique);
         lastCachedCheckSolMovements = numMovementsAfterLoad;
         return lastCachedCheckSolData;
     }
@@ -341,7 +341,7 @@ public class EinsteinCurrentMatch
                 {
                     resultIsPossible[l, c, e] = ((realBits & (1 << e)) != 0);
                 }
-                pos += 3;
+                pos += charsPerBtn;
             }
         }
         return resultIsPossible;
@@ -391,10 +391,10 @@ public class EinsteinCurrentMatch
     }
     public bool ToggleDeleteCurrentShownHint()
     {
-        bool p = GetCurrentHint().isShelved;
-        this.GetCurrentHint().isShelved = !p;
+        bool wasShelved = GetCurrentHint().isShelved;
+        this.GetCurrentHint().isShelved = !wasShelved;
         hasRecentlyDeletedHint = true;
-        return !p;
+        return !wasShelved;
     }
     public void ToggleElementIsPossible(int refLineVar, int refColElem, int elemIndex)
     {
@@ -458,9 +458,9 @@ public class EinsteinCurrentMatch
         if (this.GetCountOfActiveStepGroups() < EinsteinConstants.MAX_UNDO_STEP_GROUPS)
             return;
         int stepGroupToRemove = this.undoSteps[0].stepGroup;
-        for (int i = 0; i < this.undoSteps.Count; i--, i++)
+        while (this.undoSteps.Count > 0)
         {
-            EinsteinUndoStep step = this.undoSteps[i];
+            EinsteinUndoStep step = this.undoSteps[0];
             if (step.stepGroup != stepGroupToRemove)
                 break;
             this.undoSteps.Remove(step);
@@ -623,14 +623,14 @@ public class EinsteinCurrentMatch
     }
     private bool hasMatchEndedByAllValidHints()
     {
-        EinsteinCheckSolutionData dt = this.BuildCheckSolutionData();
-        return dt.isSolutionCorrectByHints;
+        EinsteinCheckSolutionData checkSolutionData = this.BuildCheckSolutionData();
+        return checkSolutionData.isSolutionCorrectByHints;
     }
     private bool hasMatchEndedByAnswer()
     {
         if (EinsteinDebugOptions.IsDebugCheatModeActive()) return true; /* debug cheat on */
-        EinsteinCheckSolutionData dt = this.BuildCheckSolutionData();
-        if (dt.hasIncompleteSquares || dt.hasNonUniqueSquares) return false;
+        EinsteinCheckSolutionData checkSolutionData = this.BuildCheckSolutionData();
+        if (checkSolutionData.hasIncompleteSquares || checkSolutionData.hasNonUniqueSquares) return false;
 
         if (!isPositional) return HasMatchEndedByAnswerNotPositional();
         return HasMatchEndedByAnswerPositional();
@@ -680,15 +680,14 @@ public class EinsteinCurrentMatch
             int varElemIndexFrom = hint.fromSpriteElementIndex;
             int varLineTo = GetLineOfVariable(hint.toVariable);
             int varElemIndexTo = hint.toSpriteElementIndex;
-            bool isPositionalRelation = hint.isPositive;
             int boardColFrom = GetBoardColWithUniqueElement(varLineFrom, varElemIndexFrom);
             int boardColTo = GetBoardColWithUniqueElement(varLineTo, varElemIndexTo);
             if (boardColFrom < 0 || boardColTo < 0)
                 continue;
-            bool result1 = false;
-            if (boardColFrom == boardColTo && !isPositionalRelation) result1 = true;
-            if (boardColFrom != boardColTo && isPositionalRelation) result1 = true;
-            if (!result1) continue;
+            bool isHintBroken = false;
+            if (boardColFrom == boardColTo && !hint.isPositive) isHintBroken = true;
+            if (boardColFrom != boardColTo && hint.isPositive) isHintBroken = true;
+            if (!isHintBroken) continue;
             int hintNumber = i + 1;
             wrongHints.Add(hintNumber);
         }
@@ -697,11 +696,11 @@ public class EinsteinCurrentMatch
 
     private int GetBoardColWithUniqueElement(int wantedVarLine, int wantedElemIndex)
     {
-        int oldSingleElemIndex = shiftOfVars[wantedVarLine];
+        int shiftOfLine = shiftOfVars[wantedVarLine];
         for (int c = 0; c < numColsElements; c++)
         {
             int selectedElem = GetSingleSelectedElement(wantedVarLine, c);
-            int selectedShifted = (oldSingleElemIndex + selectedElem) % 9;
+            int selectedShifted = (shiftOfLine + selectedElem) % 9;
             if (selectedShifted == wantedElemIndex)
                 return c;
         }
@@ -716,23 +715,23 @@ public class EinsteinCurrentMatch
             startLoop = colAnswer;
             endLoop = colAnswer + 1;
         }
-        for (int l = startLoop; l < endLoop; l++)
+        for (int c = startLoop; c < endLoop; c++)
         {
-            bool allHintsAreOk = true;
-            for (int c = 0; c < this.numLinesVars; c++)
+            bool allLinesAreOk = true;
+            for (int l = 0; l < this.numLinesVars; l++)
             {
-                int oldSingleElemIndex = shiftOfVars[c];
-                int correctColValue = correctElement[c, l];
-                int selectedElem = GetSingleSelectedElement(c, colPlayer);
-                int selectedShifted = (oldSingleElemIndex + selectedElem) % 9;
+                int shiftOfLine = shiftOfVars[l];
+                int correctColValue = correctElement[l, c];
+                int selectedElem = GetSingleSelectedElement(l, colPlayer);
+                int selectedShifted = (shiftOfLine + selectedElem) % 9;
 
                 if (selectedShifted != correctColValue)
                 {
-                    allHintsAreOk = false;
+                    allLinesAreOk = false;
                     break;
                 }
             }
-            if (allHintsAreOk)
+            if (allLinesAreOk)
                 return true;
         }
         return false;
@@ -740,12 +739,12 @@ public class EinsteinCurrentMatch
     public int GetSingleSelectedElement(int lineVar, int colElem)
     {
         int answer = -1;
-        for (int l = 0; l < this.numColsElements; l++)
+        for (int e = 0; e < this.numColsElements; e++)
         {
-            if (isPossible[lineVar, colElem, l])
+            if (isPossible[lineVar, colElem, e])
             {
                 if (answer >= 0) return -1; // tem mais de 1 selecionado
-                answer = l;
+                answer = e;
             }
         }
         return answer;
