@@ -72,129 +72,129 @@ public class EinsteinHintsGrammarFrench : EinsteinBaseHintGrammar {
 
     #region public methods
     public string BuildHintText(int fromElementIndex, int toElementIndex, EinsteinVariableType fromVariable, EinsteinVariableType toVariable, bool isPositive) {
-        string withText = BuildConnectionText(isPositive, toVariable, fromElementIndex, toElementIndex).Trim();
-        string optionText = getPrefixText(fromVariable, toVariable, fromElementIndex);
-        string first = "<color=#FFFFFF>" + einsteinGame.translationManager.GetElementNameOfLang(EinsteinLanguageType.FR, fromVariable, fromElementIndex) + "</color>";
-        string sec = "<color=#FFFFFF>" + einsteinGame.translationManager.GetElementNameOfLang(EinsteinLanguageType.FR, toVariable, toElementIndex) + "</color>";
-        return optionText + first + " " + withText + " " + sec;
+        string connectionText = BuildConnectionText(isPositive, toVariable, fromElementIndex, toElementIndex).Trim();
+        string prefixText = getPrefixText(fromVariable, toVariable, fromElementIndex);
+        string fromElementName = "<color=#FFFFFF>" + einsteinGame.translationManager.GetElementNameOfLang(EinsteinLanguageType.FR, fromVariable, fromElementIndex) + "</color>";
+        string toElementName = "<color=#FFFFFF>" + einsteinGame.translationManager.GetElementNameOfLang(EinsteinLanguageType.FR, toVariable, toElementIndex) + "</color>";
+        return prefixText + fromElementName + " " + connectionText + " " + toElementName;
     }
     #endregion
 
     #region Private methods
     string BuildConnectionText(bool isPositive, EinsteinVariableType toVariable, int fromElementIndex, int toElementIndex) {
-        string answer = string.Empty;
+        string connectionText = string.Empty;
         if(toVariable == EinsteinVariableType.NAME) {
             if(isPositive) {
-                answer = "s'appelle";
+                connectionText = "s'appelle";
             } else {
-                answer = "ne s'appelle pas";
+                connectionText = "ne s'appelle pas";
             }
         }
         if(toVariable == EinsteinVariableType.MUSIC_INSTRUMENT) {
             if(isPositive) {
-                answer = "joue " + GetDeLaOrDuConnector(toVariable, toElementIndex);
+                connectionText = "joue " + GetDeLaOrDuConnector(toVariable, toElementIndex);
             } else {
-                answer = "ne joue pas " + GetDeLaOrDuConnector(toVariable, toElementIndex);
+                connectionText = "ne joue pas " + GetDeLaOrDuConnector(toVariable, toElementIndex);
             }
         }
         if(toVariable == EinsteinVariableType.PERSON_VISUAL || toVariable == EinsteinVariableType.WEATHER) {
             if(isPositive) {
-                answer = "aime " + GetLeOrLaConnector(toVariable, toElementIndex);
+                connectionText = "aime " + GetLeOrLaConnector(toVariable, toElementIndex);
             } else {
-                answer = "n'aime pas " + GetLeOrLaConnector(toVariable, toElementIndex);
+                connectionText = "n'aime pas " + GetLeOrLaConnector(toVariable, toElementIndex);
             }
         }
         if(toVariable == EinsteinVariableType.HAT) {
             if(isPositive) {
-                answer = "porte " + GetUnOrUneConnector(toVariable, toElementIndex);
+                connectionText = "porte " + GetUnOrUneConnector(toVariable, toElementIndex);
             } else {
-                answer = "ne porte pas " + GetUnOrUneConnector(toVariable, toElementIndex);
+                connectionText = "ne porte pas " + GetUnOrUneConnector(toVariable, toElementIndex);
             }
         }
         if(toVariable == EinsteinVariableType.PET || toVariable == EinsteinVariableType.CASH || toVariable == EinsteinVariableType.TRANSPORT) {
             if(isPositive) {
-                answer = "a " + GetUnOrUneConnector(toVariable, toElementIndex);
+                connectionText = "a " + GetUnOrUneConnector(toVariable, toElementIndex);
             } else {
-                answer = "n'a pas " + GetUnOrUneConnector(toVariable, toElementIndex);
+                connectionText = "n'a pas " + GetUnOrUneConnector(toVariable, toElementIndex);
             }
         }
         if(toVariable == EinsteinVariableType.NATIONALITY || toVariable == EinsteinVariableType.PROFESSION) {
             if(isPositive) {
-                answer = "est";
+                connectionText = "est";
             } else {
-                answer = "n'est pas";
+                connectionText = "n'est pas";
             }
         }
         if(toVariable == EinsteinVariableType.DRINK) {
             if(isPositive) {
-                answer = "boit " + GetDeLaOrDuConnector(toVariable, toElementIndex);
+                connectionText = "boit " + GetDeLaOrDuConnector(toVariable, toElementIndex);
             } else {
-                answer = "ne boit pas " + GetDeLaOrDuConnector(toVariable, toElementIndex);
+                connectionText = "ne boit pas " + GetDeLaOrDuConnector(toVariable, toElementIndex);
             }
         }
         if(toVariable == EinsteinVariableType.EAT) {
             if(isPositive) {
-                answer = "mange " + GetDeLaOrDuConnector(toVariable, toElementIndex);
+                connectionText = "mange " + GetDeLaOrDuConnector(toVariable, toElementIndex);
             } else {
-                answer = "ne mange pas " + GetDeLaOrDuConnector(toVariable, toElementIndex);
+                connectionText = "ne mange pas " + GetDeLaOrDuConnector(toVariable, toElementIndex);
             }
         }
         if(toVariable == EinsteinVariableType.SPORT) {
             if(isPositive) {
                 if(toElementIndex == ELEM_INDEX_BOXING) {
-                    answer = "fait";
+                    connectionText = "fait";
                 } else if(toElementIndex == ELEM_INDEX_BALLET) {
-                    answer = "danse";
+                    connectionText = "danse";
                 } else {
-                    answer = "joue";
+                    connectionText = "joue";
                 }
             } else {
                 if(toElementIndex == ELEM_INDEX_BOXING) {
-                    answer = "ne fait pas";
+                    connectionText = "ne fait pas";
                 } else if(toElementIndex == ELEM_INDEX_BALLET) {
-                    answer = "ne danse pas";
+                    connectionText = "ne danse pas";
                 } else {
-                    answer = "ne joue pas";
+                    connectionText = "ne joue pas";
                 }
             }
         }
         if(toVariable == EinsteinVariableType.TOOL) {
             if(isPositive) {
-                answer = "utilise " + GetUnOrUneConnector(toVariable, toElementIndex);
+                connectionText = "utilise " + GetUnOrUneConnector(toVariable, toElementIndex);
             } else {
-                answer = "n'utilise pas " + GetUnOrUneConnector(toVariable, toElementIndex);
+                connectionText = "n'utilise pas " + GetUnOrUneConnector(toVariable, toElementIndex);
             }
         }
         if(toVariable == EinsteinVariableType.HOSPITAL) {
             if(isPositive) {
-                answer = "est traité avec " + GetUnOrUneConnector(toVariable, toElementIndex);
+                connectionText = "est traité avec " + GetUnOrUneConnector(toVariable, toElementIndex);
             } else {
-                answer = "n'est pas traité avec " + GetUnOrUneConnector(toVariable, toElementIndex);
+                connectionText = "n'est pas traité avec " + GetUnOrUneConnector(toVariable, toElementIndex);
             }
         }
         if(toVariable == EinsteinVariableType.SOCIAL_APP) {
             if(isPositive) {
-                answer = "a un compte sur";
+                connectionText = "a un compte sur";
             } else {
-                answer = "n'a pas de compte sur";
+                connectionText = "n'a pas de compte sur";
             }
         }
         if(toVariable == EinsteinVariableType.PLAY_GAME) {
             if(isPositive) {
                 if(toElementIndex == ELEM_INDEX_HEADPHONE) {
-                    answer = "joue avec des";
+                    connectionText = "joue avec des";
                 } else {
-                    answer = "joue à";
+                    connectionText = "joue à";
                 }
             } else {
                 if(toElementIndex == ELEM_INDEX_HEADPHONE) {
-                    answer = "ne joue pas avec des";
+                    connectionText = "ne joue pas avec des";
                 } else {
-                    answer = "ne joue pas à";
+                    connectionText = "ne joue pas à";
                 }
             }
         }
-        return answer;
+        return connectionText;
     }
 
     string GetUnOrUneConnector(EinsteinVariableType refVariable, int refElementIndex) {

@@ -290,8 +290,8 @@ public class EinsteinHintsGrammarGerman : EinsteinBaseHintGrammar
 
 		if (fromVariable == EinsteinVariableType.NATIONALITY || fromVariable == EinsteinVariableType.PROFESSION)
 		{
-			string movie_title = GetDieDasDerNominativConnector(fromVariable, fromElementIndex) + " " + from_element_text;
-			string output = char.ToUpper(movie_title[0]) + movie_title.Substring(1);
+			string article_and_element_text = GetDieDasDerNominativConnector(fromVariable, fromElementIndex) + " " + from_element_text;
+			string output = char.ToUpper(article_and_element_text[0]) + article_and_element_text.Substring(1);
 
 			return output;
 		}
