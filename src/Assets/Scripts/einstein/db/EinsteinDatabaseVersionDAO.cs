@@ -16,9 +16,9 @@ public class EinsteinDatabaseVersionDAO
 
     public void CreateTable(IDbConnection conn)
     {
-        string crearTablaPrefsStr = "CREATE TABLE " + TABLE_NAME + " (" + "_id INTEGER PRIMARY KEY, " + "db_version INTEGER " + ")";
+        string createTableStr = "CREATE TABLE " + TABLE_NAME + " (" + "_id INTEGER PRIMARY KEY, " + "db_version INTEGER " + ")";
         IDbCommand cmd = conn.CreateCommand();
-        cmd.CommandText = crearTablaPrefsStr;
+        cmd.CommandText = createTableStr;
         cmd.ExecuteNonQuery();
         // Insertamos los valores por defecto
         DatabaseValuePair valuesToInsert = new DatabaseValuePair();

@@ -17,14 +17,14 @@ public class EinsteinMatchSaveHeaderDAO
 
     public void CreateTable(IDbConnection conn)
     {
-        string crearTablaPrefsStr = "CREATE TABLE " + TABLE_NAME + " (" + "_id INTEGER PRIMARY KEY, " + "board_num INTEGER, "
+        string createTableStr = "CREATE TABLE " + TABLE_NAME + " (" + "_id INTEGER PRIMARY KEY, " + "board_num INTEGER, "
                 + "board_difficulty TEXT, "
                 + "player_elems_possible TEXT, hints_used TEXT, "
                 + "time_played INTEGER, " + "best_time INTEGER, "
                 + "extra_trophies INTEGER "
                 + " ); ";
         IDbCommand cmd = conn.CreateCommand();
-        cmd.CommandText = crearTablaPrefsStr;
+        cmd.CommandText = createTableStr;
         cmd.ExecuteNonQuery();
 
         cmd.Dispose();
@@ -92,7 +92,6 @@ public class EinsteinMatchSaveHeaderDAO
         IDataReader rs = null;
         try
         {
-            String boardDiffString = boardDiff.ToString();
             cmd = conn.CreateCommand();
             cmd.CommandText = "SELECT player_elems_possible, hints_used, time_played, best_time, extra_trophies "
                             + " FROM " + TABLE_NAME
@@ -253,8 +252,8 @@ public class EinsteinMatchSaveHeaderDAO
 
     private EinsteinRawBoardDynamicSave ReadHeaderFromRs(IDataReader rs, EinsteinDifficultyType boardDiffType, int boardNum)
     {
-        string hintsUsedString = rs.GetString(0);
-        string playersElemsPossibleString = rs.GetString(1);
+        string playersElemsPossibleString = rs.GetString(0);
+        string hintsUsedString = rs.GetString(1);
         int saveCurrentTime = rs.GetInt32(2);
         int saveBestTime = rs.GetInt32(3);
         int saveExtraTrophies = rs.GetInt32(4);
@@ -262,7 +261,7 @@ public class EinsteinMatchSaveHeaderDAO
         EinsteinRawBoardDynamicSave saveRawObj = new EinsteinRawBoardDynamicSave(boardDiffType, boardNum,
                 saveCurrentTime, saveBestTime,
                 saveExtraTrophies,
-                hintsUsedString, BuildHintsDeletedArray(playersElemsPossibleString));
+                playersElemsPossibleString, BuildHintsDeletedArray(hintsUsedString));
         return saveRawObj;
     }
 
@@ -276,7 +275,7 @@ public class EinsteinMatchSaveHeaderDAO
             if (i >= hintsUsedString.Length)
                 break;
 
-            hintsDeletedArray[i] = hintsUsedString[i] == '1' ? true : false;
+            hintsDeletedArray[i] = hintsUsedString[i] == '1';
         }
         return hintsDeletedArray;
     }
