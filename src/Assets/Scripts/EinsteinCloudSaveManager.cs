@@ -227,9 +227,9 @@ public class EinsteinCloudSaveManager
             return;
         }
 
-        EinsteinServerParamsLoginFirstStepEmail editCmd = new EinsteinServerParamsLoginFirstStepEmail(loginEmail,
+        EinsteinServerParamsLoginFirstStepEmail cmdParams = new EinsteinServerParamsLoginFirstStepEmail(loginEmail,
                                                                                                                                                       accountTokenId);
-        SendCommandToServer(SERVER_COMMAND_LOGIN_FIRST_STEP, editCmd, handleCommandResponse);        
+        SendCommandToServer(SERVER_COMMAND_LOGIN_FIRST_STEP, cmdParams, handleCommandResponse);        
     }
 
 
@@ -250,10 +250,10 @@ public class EinsteinCloudSaveManager
             return;
         }
 
-        EinsteinServerParamsLoginSecondStepCode editCmd = new EinsteinServerParamsLoginSecondStepCode(loginEmail,
+        EinsteinServerParamsLoginSecondStepCode cmdParams = new EinsteinServerParamsLoginSecondStepCode(loginEmail,
                                                                                                                                                         loginCode,                                                                                                                                                                                                                             
                                                                                                                                                         accountTokenId);
-        SendCommandToServer(SERVER_COMMAND_LOGIN_SECOND_STEP, editCmd, handleCommandResponse);
+        SendCommandToServer(SERVER_COMMAND_LOGIN_SECOND_STEP, cmdParams, handleCommandResponse);
     }
 
 
@@ -348,7 +348,7 @@ public class EinsteinCloudSaveManager
                 continue;
             }
 
-            int extraTrophiesTouchTimes = Mathf.Clamp(extraTrophiesSaveValue - 1, 0, 2);
+            int serverExtraTrophies = Mathf.Clamp(extraTrophiesSaveValue - 1, 0, 2);
 
             EinsteinCloudUploadBoardShortInfo foundBoardInfo = FindBoardInList(diffBoardsList, boardNum);
             
@@ -363,7 +363,7 @@ public class EinsteinCloudSaveManager
                 {
                     mustAddInfo = true;
                 }
-                else if(foundBoardInfo.extraTrophies < extraTrophiesTouchTimes)
+                else if(foundBoardInfo.extraTrophies < serverExtraTrophies)
                 {
                     mustAddInfo = true;
                 }
@@ -375,7 +375,7 @@ public class EinsteinCloudSaveManager
             }
 
             int finalBestTimeAfterMerge = bestTimeSeconds;
-            int finalMaxExtraTrophiesAfterMerge = extraTrophiesTouchTimes;
+            int finalMaxExtraTrophiesAfterMerge = serverExtraTrophies;
 
             if(foundBoardInfo != null && foundBoardInfo.bestTimeSeconds >= 5 &&
                                          foundBoardInfo.bestTimeSeconds < finalBestTimeAfterMerge)
@@ -431,11 +431,11 @@ public class EinsteinCloudSaveManager
             clientDiffsHashcodes[i] = einsteinGame.databaseManager.GetHashcodeOfBoardsFinished(diffType);
         }
 
-        EinsteinServerParamsCheckProgressToUpload editCmd = new EinsteinServerParamsCheckProgressToUpload(clientDiffTextLineCount, 
-                                                                                                           clientDiffsHashcodes, 
-                                                                                                           accountToken);
+        EinsteinServerParamsCheckProgressToUpload cmdParams = new EinsteinServerParamsCheckProgressToUpload(clientDiffTextLineCount, 
+                                                                                                             clientDiffsHashcodes, 
+                                                                                                             accountToken);
 
-        SendCommandToServer(SERVER_COMMAND_CHECK_NEED_UPLOAD_PROGRESS, editCmd, HandleResponseCheckProgressToUpload);
+        SendCommandToServer(SERVER_COMMAND_CHECK_NEED_UPLOAD_PROGRESS, cmdParams, HandleResponseCheckProgressToUpload);
     }
 
 
@@ -517,14 +517,14 @@ public class EinsteinCloudSaveManager
             boardExtraTrophiesArray[i] = boardsFinished[i].extraTrophies + 1;
         }
 
-        EinsteinServerParamsSendFinishedBoardsOfDifficulty editCmd = new EinsteinServerParamsSendFinishedBoardsOfDifficulty(diffString, 
-                                                                                                                            textArrayPairLength, 
-                                                                                                                            boardNumsArray,
-                                                                                                                            boardBestTimesArray,
-                                                                                                                            boardExtraTrophiesArray,
-                                                                                                                            accountToken);
+        EinsteinServerParamsSendFinishedBoardsOfDifficulty cmdParams = new EinsteinServerParamsSendFinishedBoardsOfDifficulty(diffString, 
+                                                                                                                              textArrayPairLength, 
+                                                                                                                              boardNumsArray,
+                                                                                                                              boardBestTimesArray,
+                                                                                                                              boardExtraTrophiesArray,
+                                                                                                                              accountToken);
 
-        SendCommandToServer(SERVER_COMMAND_SEND_FINISHED_BOARDS, editCmd, HandleResponseSendFinishedBoards);
+        SendCommandToServer(SERVER_COMMAND_SEND_FINISHED_BOARDS, cmdParams, HandleResponseSendFinishedBoards);
 
         einsteinGame.analyticsEventManager.SendEvent(EinsteinAnalyticsEventType.CLOUD_UPLOAD_BOARDS_DIFF);
     }
@@ -572,12 +572,12 @@ public class EinsteinCloudSaveManager
 
         string diffString = diffType.ToString();
 
-        EinsteinServerParamsSendSingleFinishedBoard editCmd = new EinsteinServerParamsSendSingleFinishedBoard(diffString, 
-                                                                                                                boardNum, 
-                                                                                                                bestTimeSecs, 
-                                                                                                                accountToken);
+        EinsteinServerParamsSendSingleFinishedBoard cmdParams = new EinsteinServerParamsSendSingleFinishedBoard(diffString, 
+                                                                                                                  boardNum, 
+                                                                                                                  bestTimeSecs, 
+                                                                                                                  accountToken);
 
-        SendCommandToServer(SERVER_COMMAND_SEND_SINGLE_FINISHED_BOARD, editCmd, HandleResponseSendSingleFinishedBoard);
+        SendCommandToServer(SERVER_COMMAND_SEND_SINGLE_FINISHED_BOARD, cmdParams, HandleResponseSendSingleFinishedBoard);
     }
 
 
