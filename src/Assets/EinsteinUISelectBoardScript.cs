@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 
-// UI main menu script.
+// UI board selection script.
 public class EinsteinUISelectBoardScript : MonoBehaviour
 {
     // Inspector data.

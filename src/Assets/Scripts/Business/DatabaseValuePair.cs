@@ -30,41 +30,41 @@ public class DatabaseValuePair
 	{
 		int count = this.mValues.Count;
 		Dictionary<string,object>.Enumerator enumerator = this.mValues.GetEnumerator();
-		string text = string.Empty;
+		string columnsText = string.Empty;
 		for (int i = 0; i < count; i++)
 		{
 			enumerator.MoveNext();
 			KeyValuePair<string, object> current = enumerator.Current;
-			text += current.Key;
+			columnsText += current.Key;
 			if (i < count - 1)
 			{
-				text += " , ";
+				columnsText += " , ";
 			}
 		}
-		return text;
+		return columnsText;
 	}
 
 	public string getValues()
 	{
 		int count = this.mValues.Count;
 		Dictionary<string,object>.Enumerator enumerator = this.mValues.GetEnumerator();
-		string text = string.Empty;
+		string valuesText = string.Empty;
 		for (int i = 0; i < count; i++)
 		{
 			enumerator.MoveNext();
 			KeyValuePair<string, object> current = enumerator.Current;
 			object value = current.Value;
-			string str = Convert.ToString(value, CultureInfo.InvariantCulture);
+			string valueText = Convert.ToString(value, CultureInfo.InvariantCulture);
 			if (value is string)
 			{
-				str = "'" + value.ToString().Replace("'", "''") + "'";
+				valueText = "'" + value.ToString().Replace("'", "''") + "'";
 			}
-			text += str;
+			valuesText += valueText;
 			if (i < count - 1)
 			{
-				text += " , ";
+				valuesText += " , ";
 			}
 		}
-		return text;
+		return valuesText;
 	}
 }

@@ -216,9 +216,9 @@ public class EinsteinCurrentMatch
         {
             for (int i = allElArray.Count - 1; i >= 0; i--)
             {
-                int p = 8 - (allElArray.Count - 1 - i);
-                if (allElArray[i] != p)
-                    return p + 1;
+                int expectedElem = 8 - (allElArray.Count - 1 - i);
+                if (allElArray[i] != expectedElem)
+                    return expectedElem + 1;
             }
         }
         return allElArray[0];
@@ -364,13 +364,13 @@ public class EinsteinCurrentMatch
                     EinsteinGameManager.INSTANCE.ReportError("BUILD_ELEMS_POSSIBLE_STRING_INVALID_VALUE", null, "value_" + bitsValue);
                     return null;
                 }
-                string temp = "000" + bitsValue;
-                temp = temp.Substring(temp.Length - 3, 3);
+                string bitsText = "000" + bitsValue;
+                bitsText = bitsText.Substring(bitsText.Length - 3, 3);
 
                 int valueBase = (l * this.numColsElements + c) * 3;
-                resultArray[valueBase + 0] = temp[temp.Length - 3];
-                resultArray[valueBase + 1] = temp[temp.Length - 2];
-                resultArray[valueBase + 2] = temp[temp.Length - 1];
+                resultArray[valueBase + 0] = bitsText[bitsText.Length - 3];
+                resultArray[valueBase + 1] = bitsText[bitsText.Length - 2];
+                resultArray[valueBase + 2] = bitsText[bitsText.Length - 1];
             }
         }
         return new string(resultArray);
