@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-/// <summary>Jobs 20-23 and 27: banner, interstitials, rewarded video, remove-ads purchase, analytics.</summary>
+/// <summary>Banner, interstitials, rewarded video, remove-ads purchase, analytics.</summary>
 public class AdsAndPurchaseTests : GameTest
 {
     private const float BottomBarHeight = EinsteinUIMatchScript.BOTTOM_BOARD_BAR_HEIGHT_IN_UNITS;

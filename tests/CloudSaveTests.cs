@@ -9,7 +9,7 @@ using System.Threading;
 using Xunit;
 
 /// <summary>
-/// Cloud save (jobs 24-26): the game against the cloud server stand-in, started by each test on a free local port.
+/// Cloud save: the game against the cloud server stand-in, started by each test on a free local port.
 /// </summary>
 public class CloudSaveTests : GameTest
 {

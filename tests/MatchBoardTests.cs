@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The match board (issue 7): squares, their icons and highlights, taps, drag and zoom.</summary>
+/// <summary>The match board: squares, their icons and highlights, taps, drag and zoom.</summary>
 public class MatchBoardTests : GameTest
 {
     public MatchBoardTests()

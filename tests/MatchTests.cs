@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The match screen (jobs 9-19): board and clock, keypad long press, undo, hints, hint filter, help and
+/// <summary>The match screen: board and clock, keypad long press, undo, hints, hint filter, help and
 /// settings panels, a wrong complete filling, sounds and the back key. Easy board 1 has 3 lines, 4 columns, 5 hints.</summary>
 public class MatchTests : GameTest
 {

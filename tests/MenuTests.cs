@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menus (issue 4): main menu, how to play and board selection, played through the player's typed commands.</summary>
+/// <summary>The menus: main menu, how to play and board selection, played through the player's typed commands.</summary>
 public class MenuTests : GameTest
 {
     [Fact]

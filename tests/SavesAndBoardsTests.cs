@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>Prefs kept between starts, the shipped boards, saved matches, medals, stars and the save database's versions.</summary>
 public class SavesAndBoardsTests : GameTest
 {
-    // ---- prefs (issue 5)
+    // ---- prefs
 
     [Fact]
     public void LanguageChosenInMenuIsKeptForNextStart()
@@ -88,7 +88,7 @@ public class SavesAndBoardsTests : GameTest
         Assert.Equal(0f, Game.adsManager.GetCurrentBannerHeightFactor());
     }
 
-    // ---- boards and saved matches (issue 6)
+    // ---- boards and saved matches
 
     [Fact]
     public void PickedBoardOpensWithItsSizeAndHints()
@@ -189,7 +189,7 @@ public class SavesAndBoardsTests : GameTest
         Assert.Equal(2, Game.prefsManager.GetNumberOfStarsOfDifficulty(EinsteinDifficultyType.EASY));
     }
 
-    // ---- the save database's versions (jobs.md 28)
+    // ---- the save database's versions
 
     [Fact]
     public void Version3DatabaseIsUpgradedKeepingItsBoards()
