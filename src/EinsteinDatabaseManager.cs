@@ -389,6 +389,7 @@ public class EinsteinDatabaseManager
         }
         catch (System.Exception)
         {
+            if (conn != null) { conn.Close(); }
             einsteinGame.ReportError("DB_CORRUPT_METHOD_2");
             Debug.Log("Database corrupted method 2");
             return true;
